@@ -1258,6 +1258,55 @@ namespace DrawTools
             else
                 exportBarcode(name, format , 0 );
         }
+        /// <summary>
+        /// Writes the barcode, with the sequence data for index as Print takes it, to an image of
+        /// its own size at the export resolution. Index 0 writes name itself; any other index goes
+        /// before the extension, so "code.png" with index 3 gives "code3.png".
+        /// </summary>
+        public void exportBarcode(string name, string format, int index)
+        {
+            string tmpdata = mBarcode.data;
+            if (mSequence.enabled && index > 0)
+            {
+                string newdata = mSequence.getNextCode(index);
+                // As in Print, an index without data gives nothing.
+                if (newdata == null || newdata == "")
+                    return;
+                mBarcode.data = newdata;
+            }
+            Barcode PDFBarcodeClone = Barcode.createBarcode(mBarcode);
+            PDFBarcodeClone.setColor(TextColor);
+            PDFBarcodeClone.setFont(TextFont);
+
+            MacRect rPos;
+            using (Bitmap probe = new Bitmap(1, 1))
+            {
+                probe.SetResolution(mExportResolution, mExportResolution);
+                using (Graphics pg = Graphics.FromImage(probe))
+                    rPos = PDFBarcodeClone.getBarcodeRect(pg);
+            }
+            Bitmap bmp = new Bitmap((int)Math.Ceiling(rPos.width * mExportResolution), (int)Math.Ceiling(rPos.height * mExportResolution));
+            bmp.SetResolution(mExportResolution, mExportResolution);
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                g.PageUnit = GraphicsUnit.Inch;
+                g.SmoothingMode = SmoothingMode.AntiAlias;
+                mBarcode.setPoint(0, 0);
+                PDFBarcodeClone.print(g);
+            }
+            mBarcode.data = tmpdata;
+
+            if (index != 0)
+                name = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(name),
+                    System.IO.Path.GetFileNameWithoutExtension(name) + index + System.IO.Path.GetExtension(name));
+            // "png", "bmp", "jpeg", "gif" and "tiff" are the names of ImageFormat's properties.
+            System.Drawing.Imaging.ImageFormat imageFormat = (System.Drawing.Imaging.ImageFormat)typeof(System.Drawing.Imaging.ImageFormat)
+                .GetProperty(format, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.IgnoreCase)
+                .GetValue(null, null);
+            bmp.Save(name, imageFormat);
+            bmp.Dispose();
+        }
         // serialization
         public override void SaveToStream(SerializationInfo info, int orderNumber)
         {
@@ -1281,6 +1330,8 @@ namespace DrawTools
             mExportEndIndex = info.GetInt32(String.Format(CultureInfo.InvariantCulture, "{0}{1}", "ExportEnd", orderNumber));
             mBarcode = (TBarcode) info.GetValue(String.Format(CultureInfo.InvariantCulture, "{0}{1}", "Barcode", orderNumber), typeof(TBarcode));
             mSequence = (Sequence) info.GetValue(String.Format(CultureInfo.InvariantCulture, "{0}{1}", "Sequence", orderNumber), typeof(Sequence));
+            // The grid lists the entries of the loaded type.
+            addProperties();
         }
     }
 }

@@ -63,7 +63,7 @@ namespace DrawTools
         /// </summary>
         void selectAndTrackRotateMouseWithEvent(MouseEventArgs e)
         {
-            if (drawArea.GraphicsList.Count > 0)
+            if (drawArea.GraphicsList.SelectionCount > 0)
             {
                 Point point = new Point(drawArea.X2L(e.X), drawArea.Y2L(e.Y));
                 Point point2 = new Point(x, y);

@@ -17,22 +17,21 @@ namespace iBarcoder {
 		const double FimWidth = 0.53;
 
 		public override bool drawBarcode(Graphics g) {
-			// Types other than fima and fimb use row 0 with 5 bars. The sixth entry of that row is
-			// never drawn.
-			int NumberOfBars = 5;
+			// fima uses row 0 with 5 bars, whose sixth entry is never drawn; fimb uses row 1 and
+			// fimc row 2, with 6 bars each.
+			int NumberOfBars = 6;
 
-			short Str = 0;
+			short Str = 2;
 
 			if (mBarcode.type == BarcodeType.fima)
 			{
-				NumberOfBars = 6;
-				Str = 1;
+				NumberOfBars = 5;
+				Str = 0;
 			}
 
 			if (mBarcode.type == BarcodeType.fimb)
 			{
-				NumberOfBars = 6;
-				Str = 2;
+				Str = 1;
 			}
 
 			// Page units are switched to inches only for these bars. Restoring the state keeps the

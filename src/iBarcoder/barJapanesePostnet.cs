@@ -322,9 +322,9 @@ namespace iBarcoder
                     outdata = outdata + ((code - 0x61) + 11);
                 }
             }
-            // Distance up to the next multiple of 19. Example: a sum of 100 gives 6*19 - 100 = 14,
-            // drawn as 'd'.
-            outdata = (outdata / 19 + 1) * 19 - outdata;
+            // Distance up to the next multiple of 19, 0 when the sum is one. Example: a sum of 100
+            // gives 6*19 - 100 = 14, drawn as 'd'.
+            outdata = (19 - outdata % 19) % 19;
             return outdata;
         }
 

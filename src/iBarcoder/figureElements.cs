@@ -165,7 +165,7 @@ namespace iBarcoder
 		attachment = eprefix.prefix978;
 				isbnFormat = eformat.x_xxxxxx_xx_x;
 	}
-	public void setPoint(float inX, float inY)
+	public void setPoint(double inX, double inY)
 	{
 		// The 0.05 inch shift offsets the -0.05 top and left used by every getBarcodeRect.
 		pt.x = inX + 0.05;

@@ -219,8 +219,8 @@ namespace iBarcoder
 
             outString += inLd.across.ToString() + "\t";//8
             outString += inLd.down.ToString() + "\t";//9
-            outString += inLd.margin.x.ToString(CultureInfo.InvariantCulture.NumberFormat) + "\t";//10
-            outString += inLd.margin.y.ToString(CultureInfo.InvariantCulture.NumberFormat) + "\t";//11
+            outString += inLd.margin.y.ToString(CultureInfo.InvariantCulture.NumberFormat) + "\t";//10
+            outString += inLd.margin.x.ToString(CultureInfo.InvariantCulture.NumberFormat) + "\t";//11
             outString += inLd.pitch.x.ToString(CultureInfo.InvariantCulture.NumberFormat) + "\t";//12
             outString += inLd.pitch.y.ToString(CultureInfo.InvariantCulture.NumberFormat) + "\t";//13
 

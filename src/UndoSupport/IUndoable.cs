@@ -1,0 +1,9 @@
+namespace UndoSupport
+{
+	public interface IUndoable
+	{
+		string GetText();
+		void Undo();
+		void Redo();
+	}
+}

@@ -1,0 +1,145 @@
+using System.Drawing;
+using System.Drawing.Drawing2D;
+
+namespace iBarcoder
+{
+	/// <summary>
+	/// Base of every bar* renderer. Coordinates are in inches from mBarcode.pt.
+	/// </summary>
+	public abstract class Barcode
+	{
+		/// <summary>
+		/// Margin added to the right and bottom of every getBarcodeRect, matching its -0.05 left
+		/// and top.
+		/// </summary>
+		protected const double gBarRectMargin = 0.05;
+
+		// The TBarcode this renderer was made for, not a copy: DrawBarcode changes its data and
+		// point between calls.
+		protected TBarcode mBarcode;
+		protected Color mcolor = Color.Black;
+		// getBarcodeRect may be asked before setFont, so a font is there from the start.
+		protected Font mfont = new Font("Arial", 8);
+
+		public abstract bool drawBarcode(Graphics g);
+		public abstract MacRect getBarcodeRect(Graphics g);
+
+		protected virtual string getBarMark()
+		{
+			return mBarcode.type.ToString();
+		}
+
+		public static Barcode createBarcode(TBarcode inBarcode)
+		{
+			Barcode b;
+			switch (inBarcode.type)
+			{
+				case BarcodeType.fima:
+				case BarcodeType.fimb:
+				case BarcodeType.fimc:
+					b = new barFIM();
+					break;
+				case BarcodeType.horbars:
+					b = new barHorBars();
+					break;
+				case BarcodeType.postnet:
+					b = new barPostnet();
+					break;
+				case BarcodeType.UPC_E:
+					b = new barUPC_E();
+					break;
+				case BarcodeType.EAN_13:
+					b = new barEAN_13();
+					break;
+				case BarcodeType.EAN_8:
+					b = new barEAN_8();
+					break;
+				case BarcodeType.ISBN:
+					b = new barISBN();
+					break;
+				case BarcodeType.ISSN:
+					b = new barISSN();
+					break;
+				case BarcodeType.code39:
+					b = new barCode39();
+					break;
+				case BarcodeType.code128:
+					b = new barCode128();
+					break;
+				case BarcodeType.codabar:
+					b = new barCodabar();
+					break;
+				case BarcodeType.interleaved:
+					b = new barInterleaved();
+					break;
+				case BarcodeType.ITF_14:
+					b = new barITF14();
+					break;
+				case BarcodeType.MSI:
+					b = new barMSI();
+					break;
+				case BarcodeType.code11:
+					b = new barCode11();
+					break;
+				case BarcodeType.code93:
+					b = new barCode93();
+					break;
+				case BarcodeType.JapanesePostnet:
+					b = new barJapanesePostnet();
+					break;
+				case BarcodeType.UPC_A:
+				default:
+					b = new barUPC_A();
+					break;
+			}
+			b.mBarcode = inBarcode;
+			return b;
+		}
+
+		public void setColor(Color inColor)
+		{
+			mcolor = inColor;
+		}
+
+		public void setFont(Font inFont)
+		{
+			mfont = inFont;
+		}
+
+		//________________________________________________________________
+		// draws in inches, turned by inAngle about the centre of the barcode rectangle
+		public void draw(Graphics g, double inAngle)
+		{
+			GraphicsState gs = g.Save();
+			g.PageUnit = GraphicsUnit.Inch;
+			g.PageScale = 1;
+
+			if (inAngle != 0)
+			{
+				MacRect r = getBarcodeRect(g);
+				float cx = (float)(mBarcode.pt.x + r.left + r.width / 2);
+				float cy = (float)(mBarcode.pt.y + r.top + r.height / 2);
+				g.TranslateTransform(cx, cy);
+				g.RotateTransform((float)-inAngle);
+				g.TranslateTransform(-cx, -cy);
+			}
+			print(g);
+			g.Restore(gs);
+		}
+
+		//________________________________________________________________
+		// the caller has set inches and the rotation
+		public void print(Graphics g)
+		{
+			if (!drawBarcode(g))
+			{
+				// Moving the origin rather than passing the point keeps the line in place where
+				// Mono's libgdiplus places text in pixels whatever the page unit.
+				GraphicsState gs = g.Save();
+				g.TranslateTransform((float)mBarcode.pt.x, (float)mBarcode.pt.y);
+				g.DrawString(getBarMark() + " Incorrect Data", mfont, new SolidBrush(mcolor), 0, 0);
+				g.Restore(gs);
+			}
+		}
+	}
+}

@@ -1,0 +1,241 @@
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+
+namespace iBarcoder
+{
+    /// <summary>
+    /// Draws a Code 128 symbol: code set B for printable ASCII, or code set C when the data is an
+    /// even number of digits, then the mod-103 check character, which Code 128 always carries,
+    /// the stop pattern and optional readable text under the bars.
+    /// </summary>
+    internal class barCode128 : Barcode
+    {
+        private const int CODE_128_START_B = 104;
+        private const int CODE_128_START_C = 105;
+        private const int CODE_128_STOP = 106;
+        private const int CODE_128_CHECK_MODULUS = 103;
+
+        /// <summary>
+        /// Modules of bar, space, bar, ... indexed by symbol value; each symbol is 11 modules and
+        /// the stop, the last row, 13 with its final bar.
+        /// </summary>
+        private string[] barsWidth =
+            {
+                "212222", "222122", "222221", "121223", "121322", "131222", "122213", "122312",
+                "132212", "221213", "221312", "231212", "112232", "122132", "122231", "113222",
+                "123122", "123221", "223211", "221132", "221231", "213212", "223112", "312131",
+                "311222", "321122", "321221", "312212", "322112", "322211", "212123", "212321",
+                "232121", "111323", "131123", "131321", "112313", "132113", "132311", "211313",
+                "231113", "231311", "112133", "112331", "132131", "113123", "113321", "133121",
+                "313121", "211331", "231131", "213113", "213311", "213131", "311123", "311321",
+                "331121", "312113", "312311", "332111", "314111", "221411", "431111", "111224",
+                "111422", "121124", "121421", "141122", "141221", "112214", "112412", "122114",
+                "122411", "142112", "142211", "241211", "221114", "413111", "241112", "134111",
+                "111242", "121142", "121241", "114212", "124112", "124211", "411212", "421112",
+                "421211", "212141", "214121", "412121", "111143", "111341", "131141", "114113",
+                "114311", "411113", "411311", "113141", "114131", "311141", "411131", "211412",
+                "211214", "211232", "2331112"
+            };
+
+        public override bool drawBarcode(Graphics g)
+        {
+            bool OK = false;
+
+            if (OK = veryfyData())
+            {
+                string Data = prepareData();
+                MacPoint inPt = mBarcode.pt;
+
+                if (mBarcode.text)
+                {
+                    drawText(g, Data);
+                }
+                for (int i = 0; i < Data.Length; i++)
+                {
+                    inPt = drawSymbol(g, inPt, Data[i]);
+                }
+            }
+
+            return OK;
+        }
+
+        /// <summary>
+        /// An even count of digits packs two to a symbol in code set C.
+        /// </summary>
+        private bool isSetC()
+        {
+            if (mBarcode.data.Length == 0 || mBarcode.data.Length % 2 != 0)
+            {
+                return false;
+            }
+            for (int i = 0; i < mBarcode.data.Length; i++)
+            {
+                if (mBarcode.data[i] < '0' || mBarcode.data[i] > '9')
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Symbol values as chars: start, data, check, stop. The check is the start value plus
+        /// each data value times its place, modulo 103. Example: "AB" in set B gives values 104,
+        /// 33, 34 and check (104 + 33 + 68) % 103 = 102.
+        /// </summary>
+        private string prepareData()
+        {
+            string Result;
+
+            if (isSetC())
+            {
+                Result = ((char)CODE_128_START_C).ToString();
+                for (int i = 0; i < mBarcode.data.Length; i += 2)
+                {
+                    Result = Result + (char)((mBarcode.data[i] - '0') * 10 + mBarcode.data[i + 1] - '0');
+                }
+            }
+            else
+            {
+                Result = ((char)CODE_128_START_B).ToString();
+                for (int i = 0; i < mBarcode.data.Length; i++)
+                {
+                    Result = Result + (char)(mBarcode.data[i] - ' ');
+                }
+            }
+
+            int Sum = Result[0];
+            for (int i = 1; i < Result.Length; i++)
+            {
+                Sum = Sum + Result[i] * i;
+            }
+
+            return Result + (char)(Sum % CODE_128_CHECK_MODULUS) + (char)CODE_128_STOP;
+        }
+
+        /// <summary>
+        /// Elements of 1 to 4 modules follow barCode93's rule: one module is exactly barW or
+        /// spaceW, k modules k * Base + Add for a bar and k * Base - Add for a space.
+        /// </summary>
+        private double elementWidth(int inModules, bool inBar)
+        {
+            double Base = (mBarcode.barW + mBarcode.spaceW) / 2;
+            double Add = (mBarcode.barW - mBarcode.spaceW) / 2;
+
+            if (inModules == 1)
+            {
+                return inBar ? mBarcode.barW : mBarcode.spaceW;
+            }
+            return inBar ? inModules * Base + Add : inModules * Base - Add;
+        }
+
+        private MacPoint drawSymbol(Graphics g, MacPoint spt, char inValue)
+        {
+            string Widths = barsWidth[inValue];
+            double Height = mBarcode.barH;
+
+            if (mBarcode.text)
+            {
+                // Text sits inside barH, so the bars are shortened by the font height.
+                Height = Height - mfont.GetHeight(g);
+            }
+
+            for (int i = 0; i < Widths.Length; i++)
+            {
+                // Even places are bars, odd places spaces.
+                double Wide = elementWidth(Widths[i] - '0', i % 2 == 0);
+                if (i % 2 == 0)
+                {
+                    g.FillRectangle(new SolidBrush(mcolor), (float)spt.x, (float)spt.y, (float)Wide, (float)Height);
+                }
+                spt.x = spt.x + Wide;
+            }
+
+            return spt;
+        }
+
+        /// <summary>
+        /// Spreads the data characters evenly under the data symbols, between the start and the
+        /// check. In set C two characters share each symbol.
+        /// </summary>
+        private void drawText(Graphics g, string data)
+        {
+            MacPoint Pt = mBarcode.pt;
+            double Slot = calcBarcodeWidth(data.Substring(1, data.Length - 3)) / mBarcode.data.Length;
+
+            Pt.x = mBarcode.pt.x + calcBarcodeWidth(data.Substring(0, 1));
+            Pt.y = mBarcode.pt.y + mBarcode.barH - mfont.GetHeight(g);
+
+            for (int i = 0; i < mBarcode.data.Length; i++)
+            {
+                string Str = mBarcode.data[i].ToString();
+                g.DrawString(Str, mfont, new SolidBrush(mcolor), (float)(Pt.x + (Slot - g.MeasureString(Str, mfont).Width) / 2), (float)Pt.y);
+                Pt.x = Pt.x + Slot;
+            }
+        }
+
+        /// <summary>
+        /// Printable ASCII, space to '~'; empty data passes.
+        /// </summary>
+        private bool veryfyData()
+        {
+            for (int i = 0; i < mBarcode.data.Length; i++)
+            {
+                if (mBarcode.data[i] < ' ' || mBarcode.data[i] > '~')
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Uses the same widths as drawSymbol, or the rectangle and text drift from the drawn bars.
+        /// </summary>
+        private double calcBarcodeWidth(string inData)
+        {
+            double Length = 0;
+
+            for (int i = 0; i < inData.Length; i++)
+            {
+                string Widths = barsWidth[inData[i]];
+                for (int j = 0; j < Widths.Length; j++)
+                {
+                    Length = Length + elementWidth(Widths[j] - '0', j % 2 == 0);
+                }
+            }
+            return Length;
+        }
+
+        public override MacRect getBarcodeRect(Graphics g)
+        {
+            MacRect Rect = new MacRect();
+            double bLength = 0;
+
+            if (veryfyData())
+            {
+                bLength = calcBarcodeWidth(prepareData());
+            }
+            else
+            {
+                // Invalid data is sized by its message, measured in inches with the caller's
+                // state kept.
+                GraphicsState Gst = g.Save();
+                g.PageUnit = GraphicsUnit.Inch;
+                g.PageScale = 1.0f;
+                bLength = g.MeasureString(getBarMark() + " Incorrect Data", mfont).Width;
+                g.Restore(Gst);
+            }
+
+            Rect.setRect(-0.05, -0.05, mBarcode.barH + gBarRectMargin, bLength + gBarRectMargin);
+
+            return Rect;
+        }
+
+        protected override string getBarMark()
+        {
+            return "Code128";
+        }
+    }
+}

@@ -1,0 +1,98 @@
+using System.ComponentModel;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using DrawTools;
+using iBarcoder;
+using Xunit;
+
+namespace LabelDesigner.Tests
+{
+	public class FileCommandTests
+	{
+		MainForm form = new MainForm();
+
+		[Fact]
+		public void SavedDesignOpensWhole()
+		{
+			DrawRectangle r = FormDriver.Draw(form, "Rectangle", 10, 10, 60, 40);
+			r.Text = "Hello";
+			r.Angle = 30;
+			r.image = new Bitmap(4, 3);
+			((Bitmap)r.image).SetPixel(1, 1, Color.Red);
+			r.imScale = imageScale.toBounds;
+			FormDriver.Draw(form, "Ellipse", 70, 10, 90, 30);
+			DrawBarcode b = (DrawBarcode)FormDriver.Draw(form, "Barcode", 5, 50, 5, 50);
+			b.barcode.type = BarcodeType.code39;
+			b.barcode.data = "X9";
+			b.sequence.enabled = true;
+			b.sequence.counter.increment = 2;
+			b.resolution = 150;
+
+			string file = Path.GetTempFileName();
+			form.saveDesign(file);
+			MainForm other = new MainForm();
+			other.openDesign(file);
+			File.Delete(file);
+
+			GraphicsList list = other.DrawArea.GraphicsList;
+			Assert.Equal(new[] { typeof(DrawBarcode), typeof(DrawEllipse), typeof(DrawRectangle) }, Enumerable.Range(0, 3).Select(i => list[i].GetType()));
+			DrawRectangle r2 = (DrawRectangle)list[2];
+			Assert.Equal(new object[] { r.GetRect, "Hello", 30.0, imageScale.toBounds, Color.Red.ToArgb(), r.TextFont },
+				new object[] { r2.GetRect, r2.Text, r2.Angle, r2.imScale, ((Bitmap)r2.image).GetPixel(1, 1).ToArgb(), r2.TextFont });
+			Assert.Equal(new Rectangle(70, 10, 20, 20), ((DrawRectangle)list[1]).GetRect);
+			DrawBarcode b2 = (DrawBarcode)list[0];
+			Assert.Equal(new object[] { BarcodeType.code39, "X9", true, 2, 150, b.GetRect },
+				new object[] { b2.barcode.type, b2.barcode.data, b2.sequence.enabled, b2.sequence.counter.increment, b2.resolution, b2.GetRect });
+
+			// the grid lists the loaded type's entries, and its edits reach the canvas
+			PropertyDescriptorCollection props = TypeDescriptor.GetProperties(b2.Properties);
+			Assert.NotNull(props["CharacterGap"]);
+			props["Enabled"].SetValue(b2.Properties, false);
+			props["Enabled"].SetValue(b2.Properties, true);
+			Assert.Equal(other.DrawArea.label.across * other.DrawArea.label.down, b2.endindex);
+		}
+
+		[Fact]
+		public void PrintPutsEachLabelAtItsPitchWithItsSequenceData()
+		{
+			labelData ld = new labelData();
+			ld.Init();
+			ld.width = 1.8f;
+			ld.height = 1.2f;
+			ld.across = 2;
+			ld.down = 2;
+			ld.margin.x = 0.5;
+			ld.margin.y = 0.25;
+			ld.pitch.x = 2;
+			ld.pitch.y = 1.5;
+			form.DrawArea.label = ld;
+			DrawBarcode b = (DrawBarcode)FormDriver.Draw(form, "Barcode", 0, 0, 0, 0);
+			b.barcode.type = BarcodeType.code93;
+			b.barcode.data = "A1";
+			b.barcode.barW = b.barcode.spaceW = 0.01;
+			b.sequence.counter.data = "A1";
+			b.sequence.enabled = true;
+
+			using (Bitmap sheet = new Bitmap(5 * BarReader.Dpi, 4 * BarReader.Dpi))
+			{
+				sheet.SetResolution(BarReader.Dpi, BarReader.Dpi);
+				using (Graphics g = Graphics.FromImage(sheet))
+				{
+					g.Clear(Color.White);
+					form.printSheet(g);
+				}
+				for (int k = 1; k <= 4; k++)
+				{
+					TBarcode expected = new TBarcode(b.barcode);
+					expected.data = "A" + k;
+					double x = ld.margin.x + ((k - 1) % 2) * ld.pitch.x, y = ld.margin.y + ((k - 1) / 2) * ld.pitch.y;
+					using (Bitmap label = sheet.Clone(new Rectangle((int)(x * BarReader.Dpi), (int)(y * BarReader.Dpi), (int)(ld.width * BarReader.Dpi), (int)(ld.height * BarReader.Dpi)), sheet.PixelFormat))
+					using (Bitmap alone = BarReader.Render(expected))
+						Assert.Equal(BarReader.Modules(alone, 0.3), BarReader.Modules(label, 0.3));
+				}
+			}
+			Assert.Equal("A1", b.barcode.data);
+		}
+	}
+}
