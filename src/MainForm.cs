@@ -52,8 +52,8 @@ namespace DrawTools
 			file.DropDownItems.Add("E&xit", null, delegate { Close(); });
 
 			ToolStripMenuItem edit = new ToolStripMenuItem("&Edit");
-			undoMenuItem = new ToolStripMenuItem("&Undo", null, delegate { undoManager.Undo(); afterUndo(); }, Keys.Control | Keys.Z);
-			redoMenuItem = new ToolStripMenuItem("&Redo", null, delegate { undoManager.Redo(); afterUndo(); }, Keys.Control | Keys.Y);
+			undoMenuItem = new ToolStripMenuItem("&Undo", null, delegate { undoManager.Undo(); afterUndo(); });
+			redoMenuItem = new ToolStripMenuItem("&Redo", null, delegate { undoManager.Redo(); afterUndo(); });
 			undoMenuItem.Enabled = redoMenuItem.Enabled = false;
 			edit.DropDownItems.AddRange(new ToolStripItem[] { undoMenuItem, redoMenuItem });
 			edit.DropDownItems.Add("&Import Image...", null, delegate { importImage(); });

@@ -127,6 +127,9 @@ namespace DrawTools
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
 			activeTool.OnMouseUp(e);
+			// the grid shows the moved, resized or turned objects' new values
+			if (propertyGrid != null)
+				propertyGrid.Refresh();
 		}
 
 		protected override void OnKeyDown(KeyEventArgs e)

@@ -56,8 +56,6 @@ namespace DrawTools
 			if (drawArea.GraphicsList.SelectionCount > 0)
 				drawArea.GraphicsList.GetSelectedObject(0).Normalize();
 			drawArea.Capture = false;
-			// the grid shows the new size or angle
-			drawArea.PropSelectOblects();
 			drawArea.InvalidateArea();
 		}
 	}
