@@ -29,6 +29,34 @@ namespace iBarcoder
 			return mBarcode.type.ToString();
 		}
 
+		/// <summary>
+		/// A bar or space of k modules by barCode93's rule: one module is exactly barW or spaceW,
+		/// more are k*hb + lb for a bar and k*hb - lb for a space.
+		/// </summary>
+		protected double elementWidth(int k, bool bar)
+		{
+			double hb = (mBarcode.barW + mBarcode.spaceW) / 2;
+			double lb = (mBarcode.barW - mBarcode.spaceW) / 2;
+
+			if (k == 1)
+				return bar ? mBarcode.barW : mBarcode.spaceW;
+			return bar ? k * hb + lb : k * hb - lb;
+		}
+
+		/// <summary>
+		/// Width in inches of the "Incorrect Data" line, which sizes a barcode whose data its type
+		/// can't encode.
+		/// </summary>
+		protected double incorrectDataWidth(Graphics g)
+		{
+			GraphicsState gs = g.Save();
+			g.PageUnit = GraphicsUnit.Inch;
+			g.PageScale = 1;
+			double width = g.MeasureString(getBarMark() + " Incorrect Data", mfont).Width;
+			g.Restore(gs);
+			return width;
+		}
+
 		public static Barcode createBarcode(TBarcode inBarcode)
 		{
 			Barcode b;

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Drawing.Drawing2D;
 
 namespace iBarcoder
 {
@@ -110,22 +109,6 @@ namespace iBarcoder
             return Result + Stop;
         }
 
-        /// <summary>
-        /// Elements follow barCode93's rule: one module is exactly barW or spaceW, a wide one is
-        /// 3 * Base + Add for a bar and 3 * Base - Add for a space.
-        /// </summary>
-        private double elementWidth(int inModules, bool inBar)
-        {
-            double Base = (mBarcode.barW + mBarcode.spaceW) / 2;
-            double Add = (mBarcode.barW - mBarcode.spaceW) / 2;
-
-            if (inModules == 1)
-            {
-                return inBar ? mBarcode.barW : mBarcode.spaceW;
-            }
-            return inBar ? inModules * Base + Add : inModules * Base - Add;
-        }
-
         private MacPoint drawSymbol(Graphics g, MacPoint spt, char inChar)
         {
             int Code = CODABAR_CHARS.IndexOf(inChar);
@@ -223,13 +206,7 @@ namespace iBarcoder
             }
             else
             {
-                // Invalid data is sized by its message, measured in inches with the caller's
-                // state kept.
-                GraphicsState Gst = g.Save();
-                g.PageUnit = GraphicsUnit.Inch;
-                g.PageScale = 1.0f;
-                bLength = g.MeasureString(getBarMark() + " Incorrect Data", mfont).Width;
-                g.Restore(Gst);
+                bLength = incorrectDataWidth(g);
             }
 
             Rect.setRect(-0.05, -0.05, mBarcode.barH + gBarRectMargin, bLength + gBarRectMargin);

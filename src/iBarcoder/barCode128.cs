@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Drawing.Drawing2D;
 
 namespace iBarcoder
 {
@@ -114,22 +113,6 @@ namespace iBarcoder
             return Result + (char)(Sum % CODE_128_CHECK_MODULUS) + (char)CODE_128_STOP;
         }
 
-        /// <summary>
-        /// Elements of 1 to 4 modules follow barCode93's rule: one module is exactly barW or
-        /// spaceW, k modules k * Base + Add for a bar and k * Base - Add for a space.
-        /// </summary>
-        private double elementWidth(int inModules, bool inBar)
-        {
-            double Base = (mBarcode.barW + mBarcode.spaceW) / 2;
-            double Add = (mBarcode.barW - mBarcode.spaceW) / 2;
-
-            if (inModules == 1)
-            {
-                return inBar ? mBarcode.barW : mBarcode.spaceW;
-            }
-            return inBar ? inModules * Base + Add : inModules * Base - Add;
-        }
-
         private MacPoint drawSymbol(Graphics g, MacPoint spt, char inValue)
         {
             string Widths = barsWidth[inValue];
@@ -219,13 +202,7 @@ namespace iBarcoder
             }
             else
             {
-                // Invalid data is sized by its message, measured in inches with the caller's
-                // state kept.
-                GraphicsState Gst = g.Save();
-                g.PageUnit = GraphicsUnit.Inch;
-                g.PageScale = 1.0f;
-                bLength = g.MeasureString(getBarMark() + " Incorrect Data", mfont).Width;
-                g.Restore(Gst);
+                bLength = incorrectDataWidth(g);
             }
 
             Rect.setRect(-0.05, -0.05, mBarcode.barH + gBarRectMargin, bLength + gBarRectMargin);

@@ -5,7 +5,8 @@ namespace iBarcoder
 {
 	/// <summary>
 	/// Draws an ISBN-10 as the EAN-13 of its prefix (978 or 979) and first nine digits, with
-	/// "ISBN" and the hyphenated ten-character number above the bars when text is on.
+	/// "ISBN" and the hyphenated ten-character number above the bars when text is on. barISSN
+	/// draws its line the same way.
 	/// </summary>
 	internal class barISBN : barEAN_13
 	{
@@ -21,7 +22,7 @@ namespace iBarcoder
 
 			if(mBarcode.text)
 			{
-				drawHeader(g, "ISBN " + format(isbn()));
+				drawHeader(g, header());
 				mBarcode.pt.y += mfont.GetHeight(g);
 			}
 			mBarcode.data = data;
@@ -39,6 +40,13 @@ namespace iBarcoder
 
 			if(data == null) return null;
 			return ((mBarcode.attachment == eprefix.prefix978) ? "978" : "979") + data.Substring(0, 9);
+		}
+
+
+		// The line above the bars.
+		protected virtual string header()
+		{
+			return "ISBN " + format(isbn());
 		}
 
 

@@ -1,45 +1,24 @@
-using System.Drawing;
-using System.Drawing.Drawing2D;
-
 namespace iBarcoder
 {
 	/// <summary>
 	/// Draws an ISSN as the EAN-13 of 977, its seven digits and 00, with "ISSN xxxx-xxxx" above
 	/// the bars when text is on.
 	/// </summary>
-	internal class barISSN : barEAN_13
+	internal class barISSN : barISBN
 	{
-		public override bool drawBarcode(Graphics g)
-		{
-			string data = prepareData();
-
-			if(data == null) return false;
-
-			// barEAN_13 draws from mBarcode's data and point, so both are lent to it and put back.
-			string keep = mBarcode.data;
-			MacPoint pt = mBarcode.pt;
-
-			if(mBarcode.text)
-			{
-				string s = issn();
-				drawHeader(g, "ISSN " + s.Substring(0, 4) + "-" + s.Substring(4));
-				mBarcode.pt.y += mfont.GetHeight(g);
-			}
-			mBarcode.data = data;
-			base.drawBarcode(g);
-			mBarcode.data = keep;
-			mBarcode.pt = pt;
-
-			return true;
-		}
-
-
 		protected override string prepareData()
 		{
 			string data = issn();
 
 			if(data == null) return null;
 			return "977" + data.Substring(0, 7) + "00";
+		}
+
+
+		protected override string header()
+		{
+			string s = issn();
+			return "ISSN " + s.Substring(0, 4) + "-" + s.Substring(4);
 		}
 
 
@@ -64,34 +43,6 @@ namespace iBarcoder
 
 			if(data.Length == 8 && char.ToUpper(data[7]) != c) return null;
 			return data.Substring(0, 7) + c;
-		}
-
-
-		// Centred over the 95 modules of bars, which the leading digit shifts as in barEAN_13.
-		private void drawHeader(Graphics g, string s)
-		{
-			double module = (mBarcode.barW + mBarcode.spaceW) / 2;
-			double x = mBarcode.pt.x + (95 * module - g.MeasureString(s, mfont).Width) / 2;
-
-			if(mBarcode.sSymbol) x += 10 * module;
-			g.DrawString(s, mfont, new SolidBrush(mcolor), (float)x, (float)mBarcode.pt.y);
-		}
-
-
-		public override MacRect getBarcodeRect(Graphics g)
-		{
-			MacRect Rect = base.getBarcodeRect(g);
-
-			// The line above the bars, measured in inches.
-			if(mBarcode.text && prepareData() != null)
-			{
-				GraphicsState Gst = g.Save();
-				g.PageUnit = GraphicsUnit.Inch;
-				g.PageScale = 1.0f;
-				Rect.bottom += mfont.GetHeight(g);
-				g.Restore(Gst);
-			}
-			return Rect;
 		}
 
 

@@ -1,5 +1,4 @@
 using System.Drawing;
-using System.Drawing.Drawing2D;
 
 namespace iBarcoder
 {
@@ -93,11 +92,7 @@ namespace iBarcoder
 			}
 			else
 			{
-				GraphicsState Gst = g.Save();
-				g.PageUnit = GraphicsUnit.Inch;
-				g.PageScale = 1.0f;
-				bLength = g.MeasureString(getBarMark() + " Incorrect Data", mfont).Width;
-				g.Restore(Gst);
+				bLength = incorrectDataWidth(g);
 			}
 
 			Rect.setRect(-0.05, -0.05, ktallHeight + gBarRectMargin, bLength + gBarRectMargin);

@@ -1,5 +1,4 @@
 using System.Drawing;
-using System.Drawing.Drawing2D;
 
 namespace iBarcoder
 {
@@ -172,26 +171,18 @@ namespace iBarcoder
 
 
 		/// <summary>
-		/// A k-module bar or space by barCode93's rule: one module is exactly barW or spaceW, more
-		/// are k*hb + lb for a bar and k*hb - lb for a space. A bar runs from pt.y down to where
+		/// A k-module bar or space, as elementWidth measures it. A bar runs from pt.y down to where
 		/// its kind ends, so add-on bars that start lower still end with the guard bars.
 		/// </summary>
 		private MacPoint drawElement(Graphics g, MacPoint pt, int k, bool bar, bool fullLength, bool text)
 		{
-			double hb = (mBarcode.barW + mBarcode.spaceW) / 2;
-			double lb = (mBarcode.barW - mBarcode.spaceW) / 2;
-			double width;
+			double width = elementWidth(k, bar);
 
 			if(bar)
 			{
-				width = (k == 1) ? mBarcode.barW : k * hb + lb;
 				double bottom = mBarcode.pt.y + mBarcode.barH;
 				if(text && !fullLength) bottom -= mBottom;
 				g.FillRectangle(new SolidBrush(mcolor), (float)pt.x, (float)pt.y, (float)width, (float)(bottom - pt.y));
-			}
-			else
-			{
-				width = (k == 1) ? mBarcode.spaceW : k * hb - lb;
 			}
 			pt.x += width;
 			return pt;
@@ -288,12 +279,7 @@ namespace iBarcoder
 			}
 			else
 			{
-				// Invalid data is sized by its error text, measured in inches.
-				GraphicsState Gst = g.Save();
-				g.PageUnit = GraphicsUnit.Inch;
-				g.PageScale = 1.0f;
-				bLength = g.MeasureString(getBarMark() + " Incorrect Data", mfont).Width;
-				g.Restore(Gst);
+				bLength = incorrectDataWidth(g);
 			}
 
 			Rect.setRect(-0.05, -0.05, Height + gBarRectMargin, bLength + gBarRectMargin);
