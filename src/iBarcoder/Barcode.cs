@@ -44,6 +44,30 @@ namespace iBarcoder
 		}
 
 		/// <summary>
+		/// Draws elements of the given module counts as bar, space, bar, ... and returns the point
+		/// past the last one.
+		/// </summary>
+		protected MacPoint drawElements(Graphics g, MacPoint spt, int[] inWidths, double inHeight)
+		{
+			for (int i = 0; i < inWidths.Length; i++)
+			{
+				double width = elementWidth(inWidths[i], i % 2 == 0);
+				if (i % 2 == 0)
+					g.FillRectangle(new SolidBrush(mcolor), (float)spt.x, (float)spt.y, (float)width, (float)inHeight);
+				spt.x += width;
+			}
+			return spt;
+		}
+
+		protected double elementsWidth(int[] inWidths)
+		{
+			double length = 0;
+			for (int i = 0; i < inWidths.Length; i++)
+				length += elementWidth(inWidths[i], i % 2 == 0);
+			return length;
+		}
+
+		/// <summary>
 		/// Width in inches of the "Incorrect Data" line, which sizes a barcode whose data its type
 		/// can't encode.
 		/// </summary>

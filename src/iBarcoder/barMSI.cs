@@ -92,35 +92,6 @@ namespace iBarcoder
             }
             return Widths;
         }
-
-        /// <summary>
-        /// Draws the elements as bar, space, bar, ... and returns the point past the last one.
-        /// </summary>
-        private MacPoint drawElements(Graphics g, MacPoint spt, int[] inWidths, double inHeight)
-        {
-            for (int i = 0; i < inWidths.Length; i++)
-            {
-                double Wide = elementWidth(inWidths[i], i % 2 == 0);
-                if (i % 2 == 0)
-                {
-                    g.FillRectangle(new SolidBrush(mcolor), (float)spt.x, (float)spt.y, (float)Wide, (float)inHeight);
-                }
-                spt.x = spt.x + Wide;
-            }
-            return spt;
-        }
-
-        private double elementsWidth(int[] inWidths)
-        {
-            double Length = 0;
-
-            for (int i = 0; i < inWidths.Length; i++)
-            {
-                Length = Length + elementWidth(inWidths[i], i % 2 == 0);
-            }
-            return Length;
-        }
-
         /// <summary>
         /// Every encoded digit, the check digit included, centred under its own bits.
         /// </summary>
