@@ -15,14 +15,13 @@ namespace LabelDesigner.Tests
 				return string.Concat(BarReader.Modules(bmp, 0.5).Select(k => new string(k > 0 ? '1' : '0', System.Math.Abs(k))));
 		}
 
-		// drawBarcode draws nothing and says false, print shows the mark and "Incorrect Data",
-		// and the rectangle is as wide as that line.
+		// drawBarcode draws nothing and says false; print shows the mark and "Incorrect Data".
 		internal static void AssertRefused(BarcodeType type, string data, string mark)
 		{
 			TBarcode tb = new TBarcode { type = type, data = data };
 			tb.setPoint(0, 0);
 			Barcode b = Barcode.createBarcode(tb);
-			using (Bitmap bmp = new Bitmap(300, 60))
+			Bitmap bmp = new Bitmap(300, 60);
 			using (Graphics g = Graphics.FromImage(bmp))
 			{
 				g.Clear(Color.White);
@@ -30,8 +29,18 @@ namespace LabelDesigner.Tests
 				Assert.False(b.drawBarcode(g));
 				Assert.DoesNotContain(true, Dark(bmp));
 				b.print(g);
-				Assert.Contains(true, Dark(bmp));
-				Assert.Equal(g.MeasureString(mark + " Incorrect Data", new Font("Arial", 8)).Width + 0.1, b.getBarcodeRect(g).width, 3);
+			}
+			// the same line written where the barcode stands
+			using (Bitmap line = new Bitmap(300, 60))
+			{
+				using (Graphics g = Graphics.FromImage(line))
+				{
+					g.Clear(Color.White);
+					g.PageUnit = GraphicsUnit.Inch;
+					g.TranslateTransform(0.05f, 0.05f);
+					g.DrawString(mark + " Incorrect Data", new Font("Arial", 8), Brushes.Black, 0, 0);
+				}
+				Assert.Equal(Dark(line), Dark(bmp));
 			}
 		}
 

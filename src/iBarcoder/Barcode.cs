@@ -69,16 +69,31 @@ namespace iBarcoder
 
 		/// <summary>
 		/// Width in inches of the "Incorrect Data" line, which sizes a barcode whose data its type
-		/// can't encode.
+		/// can't encode. It is measured in pixels, as Mono's libgdiplus measures text in pixels
+		/// whatever the page unit.
 		/// </summary>
 		protected double incorrectDataWidth(Graphics g)
 		{
 			GraphicsState gs = g.Save();
-			g.PageUnit = GraphicsUnit.Inch;
-			g.PageScale = 1;
-			double width = g.MeasureString(getBarMark() + " Incorrect Data", mfont).Width;
+			g.PageUnit = GraphicsUnit.Pixel;
+			double width = g.MeasureString(getBarMark() + " Incorrect Data", mfont).Width / g.DpiX;
 			g.Restore(gs);
 			return width;
+		}
+
+		/// <summary>
+		/// Prints s centred in the cell of the given width that begins at x, its top at y. The
+		/// origin moves to the cell and the format centres the string, since Mono's libgdiplus
+		/// places and measures text in pixels whatever the page unit.
+		/// </summary>
+		protected void drawCentred(Graphics g, string s, double x, double cell, double y)
+		{
+			GraphicsState gs = g.Save();
+			StringFormat format = new StringFormat();
+			format.Alignment = StringAlignment.Center;
+			g.TranslateTransform((float)(x + cell / 2), (float)y);
+			g.DrawString(s, mfont, new SolidBrush(mcolor), 0, 0, format);
+			g.Restore(gs);
 		}
 
 		public static Barcode createBarcode(TBarcode inBarcode)

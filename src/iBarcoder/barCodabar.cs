@@ -151,7 +151,7 @@ namespace iBarcoder
                 double Slot = calcBarcodeWidth(Str);
                 if (i > 0)
                 {
-                    g.DrawString(Str, mfont, new SolidBrush(mcolor), (float)(Pt.x + (Slot - g.MeasureString(Str, mfont).Width) / 2), (float)Pt.y);
+                    drawCentred(g, Str, Pt.x, Slot, Pt.y);
                 }
                 Pt.x = Pt.x + Slot + mBarcode.spaceW;
             }

@@ -153,7 +153,7 @@ namespace iBarcoder
             for (int i = 0; i < mBarcode.data.Length; i++)
             {
                 string Str = mBarcode.data[i].ToString();
-                g.DrawString(Str, mfont, new SolidBrush(mcolor), (float)(Pt.x + (Slot - g.MeasureString(Str, mfont).Width) / 2), (float)Pt.y);
+                drawCentred(g, Str, Pt.x, Slot, Pt.y);
                 Pt.x = Pt.x + Slot;
             }
         }

@@ -155,7 +155,7 @@ namespace iBarcoder
                 bool Edge = (i == 0 || i == data.Length - 1);
                 if (Edge ? mBarcode.code39se : i <= mBarcode.data.Length)
                 {
-                    g.DrawString(Str, mfont, new SolidBrush(mcolor), (float)(Pt.x + (Slot - g.MeasureString(Str, mfont).Width) / 2), (float)Pt.y);
+                    drawCentred(g, Str, Pt.x, Slot, Pt.y);
                 }
                 Pt.x = Pt.x + Slot + mBarcode.chargap * mBarcode.spaceW;
             }

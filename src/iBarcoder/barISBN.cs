@@ -94,10 +94,10 @@ namespace iBarcoder
 		private void drawHeader(Graphics g, string s)
 		{
 			double module = (mBarcode.barW + mBarcode.spaceW) / 2;
-			double x = mBarcode.pt.x + (95 * module - g.MeasureString(s, mfont).Width) / 2;
+			double x = mBarcode.pt.x;
 
 			if(mBarcode.sSymbol) x += 10 * module;
-			g.DrawString(s, mfont, new SolidBrush(mcolor), (float)x, (float)mBarcode.pt.y);
+			drawCentred(g, s, x, 95 * module, mBarcode.pt.y);
 		}
 
 

@@ -139,7 +139,7 @@ namespace iBarcoder
             for (int i = 0; i < data.Length; i++)
             {
                 string Str = data[i].ToString();
-                g.DrawString(Str, mfont, new SolidBrush(mcolor), (float)(Pt.x + (Slot - g.MeasureString(Str, mfont).Width) / 2), (float)Pt.y);
+                drawCentred(g, Str, Pt.x, Slot, Pt.y);
                 Pt.x = Pt.x + Slot;
             }
         }

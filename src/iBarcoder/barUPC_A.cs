@@ -213,35 +213,25 @@ namespace iBarcoder
 
 			if(mBarcode.sSymbol)
 			{
-				drawChar(g, data[0], x, 8 * module, y);
+				drawCentred(g, data[0].ToString(), x, 8 * module, y);
 				x += 10 * module;
 			}
 			// Five digits under each half; the halves begin 3 and 50 modules in.
 			for(int i = 1; i < 6; i++)
 			{
-				drawChar(g, data[i], x + (3 + 7 * i) * module, 7 * module, y);
+				drawCentred(g, data[i].ToString(), x + (3 + 7 * i) * module, 7 * module, y);
 			}
 			for(int i = 6; i < 11; i++)
 			{
-				drawChar(g, data[i], x + (8 + 7 * i) * module, 7 * module, y);
+				drawCentred(g, data[i].ToString(), x + (8 + 7 * i) * module, 7 * module, y);
 			}
-			if(mBarcode.eSymbol) drawChar(g, data[11], x + 96 * module, 7 * module, y);
+			if(mBarcode.eSymbol) drawCentred(g, data[11].ToString(), x + 96 * module, 7 * module, y);
 
 			// The add-on's digits go above it, over its characters 9 modules apart.
 			for(int i = 12; i < data.Length; i++)
 			{
-				drawChar(g, data[i], x + (108 + 9 * (i - 12)) * module, 7 * module, mBarcode.pt.y);
+				drawCentred(g, data[i].ToString(), x + (108 + 9 * (i - 12)) * module, 7 * module, mBarcode.pt.y);
 			}
-		}
-
-
-		/// <summary>
-		/// Prints c centred in the cell of the given width that begins at x.
-		/// </summary>
-		protected void drawChar(Graphics g, char c, double x, double cell, double y)
-		{
-			string s = c.ToString();
-			g.DrawString(s, mfont, new SolidBrush(mcolor), (float)(x + (cell - g.MeasureString(s, mfont).Width) / 2), (float)y);
 		}
 
 

@@ -89,14 +89,14 @@ namespace iBarcoder
 
 			if(mBarcode.sSymbol)
 			{
-				drawChar(g, data[0], x, 8 * module, y);
+				drawCentred(g, data[0].ToString(), x, 8 * module, y);
 				x += 10 * module;
 			}
 			for(int i = 1; i < 7; i++)
 			{
-				drawChar(g, data[i], x + (7 * i - 4) * module, 7 * module, y);
+				drawCentred(g, data[i].ToString(), x + (7 * i - 4) * module, 7 * module, y);
 			}
-			if(mBarcode.eSymbol) drawChar(g, data[7], x + 52 * module, 7 * module, y);
+			if(mBarcode.eSymbol) drawCentred(g, data[7].ToString(), x + 52 * module, 7 * module, y);
 		}
 
 
