@@ -68,11 +68,11 @@ namespace LabelDesigner.Tests
 			ld.pitch.y = 1.5;
 			form.DrawArea.label = ld;
 			DrawBarcode b = (DrawBarcode)FormDriver.Draw(form, "Barcode", 0, 0, 0, 0);
-			b.barcode.type = BarcodeType.code93;
-			b.barcode.data = "A1";
 			b.barcode.barW = b.barcode.spaceW = 0.01;
-			b.sequence.counter.data = "A1";
-			b.sequence.enabled = true;
+			PropertyDescriptorCollection props = TypeDescriptor.GetProperties(b.Properties);
+			props["Type"].SetValue(b.Properties, BarcodeType.code93);
+			props["Data"].SetValue(b.Properties, "A1");
+			props["Enabled"].SetValue(b.Properties, true);
 
 			using (Bitmap sheet = new Bitmap(5 * BarReader.Dpi, 4 * BarReader.Dpi))
 			{

@@ -609,6 +609,9 @@ namespace DrawTools
 
                         if (mSequence.enabled )
                         {
+                            // The counter starts from the data as it is now, as Print re-syncs it
+                            // after every label.
+                            mSequence.counter.data = mBarcode.data;
                             // Goes through the startindex and endindex setters, so text-file mode
                             // caps the values at the entry count.
                             startindex = 1;
