@@ -42,10 +42,10 @@ namespace LabelDesigner.Tests
 		[InlineData(BarcodeType.ITF_14, "15400141288763", false, "11113311131131111133133113113131131311311133133111133131111133131333311111311")]
 		// 12344
 		[InlineData(BarcodeType.MSI, "1234", true, "211212122112122112121221211221121212211212121")]
-		// start B, 33, 34, check 102, stop: the check is there with CheckSymb off
-		[InlineData(BarcodeType.code128, "AB", false, "2112141113231311234111312331112")]
-		// start C, 12, 34, 56, check 44, stop
-		[InlineData(BarcodeType.code128, "123456", true, "2112321122321311233311211321312331112")]
+		// start B, C o d e space 1 2 8, check 64, stop
+		[InlineData(BarcodeType.code128, "Code 128", true, "2112141313211341111412211122142122221232212232113112221114222331112")]
+		// start B, 33, 34, stop: no check
+		[InlineData(BarcodeType.code128, "AB", false, "2112141113231311232331112")]
 		public void BarsFollowTheStandardPattern(BarcodeType type, string data, bool check, string modules)
 		{
 			Assert.Equal(Runs(modules), Read(Make(type, data, check)));

@@ -4,14 +4,12 @@ using System.Drawing;
 namespace iBarcoder
 {
     /// <summary>
-    /// Draws a Code 128 symbol: code set B for printable ASCII, or code set C when the data is an
-    /// even number of digits, then the mod-103 check character, which Code 128 always carries,
-    /// the stop pattern and optional readable text under the bars.
+    /// Draws a Code 128 symbol in code set B: start, the printable ASCII data, the optional mod-103
+    /// check character, the stop pattern and optional readable text under the bars.
     /// </summary>
     internal class barCode128 : Barcode
     {
         private const int CODE_128_START_B = 104;
-        private const int CODE_128_START_C = 105;
         private const int CODE_128_STOP = 106;
         private const int CODE_128_CHECK_MODULUS = 103;
 
@@ -60,57 +58,26 @@ namespace iBarcoder
         }
 
         /// <summary>
-        /// An even count of digits packs two to a symbol in code set C.
-        /// </summary>
-        private bool isSetC()
-        {
-            if (mBarcode.data.Length == 0 || mBarcode.data.Length % 2 != 0)
-            {
-                return false;
-            }
-            for (int i = 0; i < mBarcode.data.Length; i++)
-            {
-                if (mBarcode.data[i] < '0' || mBarcode.data[i] > '9')
-                {
-                    return false;
-                }
-            }
-            return true;
-        }
-
-        /// <summary>
-        /// Symbol values as chars: start, data, check, stop. The check is the start value plus
-        /// each data value times its place, modulo 103. Example: "AB" in set B gives values 104,
-        /// 33, 34 and check (104 + 33 + 68) % 103 = 102.
+        /// Symbol values as chars: start B, data, the check with CheckSymb on, stop. The check is
+        /// the start value plus each data value times its place, modulo 103. Example: "AB" gives
+        /// values 104, 33, 34 and check (104 + 33 + 68) % 103 = 102.
         /// </summary>
         private string prepareData()
         {
-            string Result;
+            string Result = ((char)CODE_128_START_B).ToString();
+            int Sum = CODE_128_START_B;
 
-            if (isSetC())
+            for (int i = 0; i < mBarcode.data.Length; i++)
             {
-                Result = ((char)CODE_128_START_C).ToString();
-                for (int i = 0; i < mBarcode.data.Length; i += 2)
-                {
-                    Result = Result + (char)((mBarcode.data[i] - '0') * 10 + mBarcode.data[i + 1] - '0');
-                }
+                Result = Result + (char)(mBarcode.data[i] - ' ');
+                Sum = Sum + (mBarcode.data[i] - ' ') * (i + 1);
             }
-            else
+            if (mBarcode.CheckSymb)
             {
-                Result = ((char)CODE_128_START_B).ToString();
-                for (int i = 0; i < mBarcode.data.Length; i++)
-                {
-                    Result = Result + (char)(mBarcode.data[i] - ' ');
-                }
+                Result = Result + (char)(Sum % CODE_128_CHECK_MODULUS);
             }
 
-            int Sum = Result[0];
-            for (int i = 1; i < Result.Length; i++)
-            {
-                Sum = Sum + Result[i] * i;
-            }
-
-            return Result + (char)(Sum % CODE_128_CHECK_MODULUS) + (char)CODE_128_STOP;
+            return Result + (char)CODE_128_STOP;
         }
 
         private MacPoint drawSymbol(Graphics g, MacPoint spt, char inValue)
@@ -139,13 +106,12 @@ namespace iBarcoder
         }
 
         /// <summary>
-        /// Spreads the data characters evenly under the data symbols, between the start and the
-        /// check. In set C two characters share each symbol.
+        /// Centres each data character under its symbol, between the start and the check or stop.
         /// </summary>
         private void drawText(Graphics g, string data)
         {
             MacPoint Pt = mBarcode.pt;
-            double Slot = calcBarcodeWidth(data.Substring(1, data.Length - 3)) / mBarcode.data.Length;
+            double Slot = calcBarcodeWidth(data.Substring(1, 1));
 
             Pt.x = mBarcode.pt.x + calcBarcodeWidth(data.Substring(0, 1));
             Pt.y = mBarcode.pt.y + mBarcode.barH - mfont.GetHeight(g);
