@@ -82,6 +82,16 @@ namespace iBarcoder
 		}
 
 		/// <summary>
+		/// The rectangle of a row of bars barH high and inWidth wide, margins included.
+		/// </summary>
+		protected MacRect barsRect(double inWidth)
+		{
+			MacRect Rect = new MacRect();
+			Rect.setRect(-0.05, -0.05, mBarcode.barH + gBarRectMargin, inWidth + gBarRectMargin);
+			return Rect;
+		}
+
+		/// <summary>
 		/// Prints s centred in the cell of the given width that begins at x, its top at y. The
 		/// origin moves to the cell and the format centres the string, since Mono's libgdiplus
 		/// places and measures text in pixels whatever the page unit.

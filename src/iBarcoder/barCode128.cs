@@ -82,7 +82,6 @@ namespace iBarcoder
 
         private MacPoint drawSymbol(Graphics g, MacPoint spt, char inValue)
         {
-            string Widths = barsWidth[inValue];
             double Height = mBarcode.barH;
 
             if (mBarcode.text)
@@ -91,18 +90,22 @@ namespace iBarcoder
                 Height = Height - mfont.GetHeight(g);
             }
 
-            for (int i = 0; i < Widths.Length; i++)
-            {
-                // Even places are bars, odd places spaces.
-                double Wide = elementWidth(Widths[i] - '0', i % 2 == 0);
-                if (i % 2 == 0)
-                {
-                    g.FillRectangle(new SolidBrush(mcolor), (float)spt.x, (float)spt.y, (float)Wide, (float)Height);
-                }
-                spt.x = spt.x + Wide;
-            }
+            return drawElements(g, spt, symbolWidths(inValue), Height);
+        }
 
-            return spt;
+        /// <summary>
+        /// The module counts of a symbol's row, bar first.
+        /// </summary>
+        private int[] symbolWidths(char inValue)
+        {
+            string Row = barsWidth[inValue];
+            int[] Widths = new int[Row.Length];
+
+            for (int i = 0; i < Row.Length; i++)
+            {
+                Widths[i] = Row[i] - '0';
+            }
+            return Widths;
         }
 
         /// <summary>
@@ -148,32 +151,14 @@ namespace iBarcoder
 
             for (int i = 0; i < inData.Length; i++)
             {
-                string Widths = barsWidth[inData[i]];
-                for (int j = 0; j < Widths.Length; j++)
-                {
-                    Length = Length + elementWidth(Widths[j] - '0', j % 2 == 0);
-                }
+                Length = Length + elementsWidth(symbolWidths(inData[i]));
             }
             return Length;
         }
 
         public override MacRect getBarcodeRect(Graphics g)
         {
-            MacRect Rect = new MacRect();
-            double bLength = 0;
-
-            if (veryfyData())
-            {
-                bLength = calcBarcodeWidth(prepareData());
-            }
-            else
-            {
-                bLength = incorrectDataWidth(g);
-            }
-
-            Rect.setRect(-0.05, -0.05, mBarcode.barH + gBarRectMargin, bLength + gBarRectMargin);
-
-            return Rect;
+            return barsRect(veryfyData() ? calcBarcodeWidth(prepareData()) : incorrectDataWidth(g));
         }
 
         protected override string getBarMark()

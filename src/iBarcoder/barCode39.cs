@@ -202,21 +202,7 @@ namespace iBarcoder
 
         public override MacRect getBarcodeRect(Graphics g)
         {
-            MacRect Rect = new MacRect();
-            double bLength = 0;
-
-            if (veryfyData())
-            {
-                bLength = calcBarcodeWidth(prepareData());
-            }
-            else
-            {
-                bLength = incorrectDataWidth(g);
-            }
-
-            Rect.setRect(-0.05, -0.05, mBarcode.barH + gBarRectMargin, bLength + gBarRectMargin);
-
-            return Rect;
+            return barsRect(veryfyData() ? calcBarcodeWidth(prepareData()) : incorrectDataWidth(g));
         }
 
         protected override string getBarMark()
