@@ -145,6 +145,7 @@ namespace LabelDesigner.Tests
 			drag(110, 110, 110, 110);
 			area.ActiveTool.OnKeyDown(new KeyEventArgs(Keys.Delete));
 			Assert.Equal(new DrawObject[] { c, a }, new[] { area.GraphicsList[0], area.GraphicsList[1] });
+			Assert.Empty(gridShows());
 			form.undoManager.Undo();
 			Assert.Equal(new DrawObject[] { c, b, a }, new[] { area.GraphicsList[0], area.GraphicsList[1], area.GraphicsList[2] });
 			form.undoManager.Redo();

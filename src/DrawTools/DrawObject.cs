@@ -85,6 +85,10 @@ namespace DrawTools
 		//________________________________________________________________
 		protected virtual void bag1_SetValue(object sender, PropertySpecEventArgs e)
 		{
+			// Mono's grid raises no PropertyValueChanged for some entries, such as a Rectangle's
+			// parts, so every change through the bag redraws the canvas.
+			if (drawArea != null)
+				drawArea.InvalidateArea();
 			switch (e.Property.Name)
 			{
 				case "Angle":

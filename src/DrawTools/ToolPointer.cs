@@ -269,6 +269,7 @@ namespace DrawTools
                     // exists.
                     drawArea.Owner.undoManager.AddUndoCommand(delcmd, drawArea.Owner);
                     drawArea.GraphicsList.DeleteSelection();
+                    drawArea.PropSelectOblects();
                     drawArea.InvalidateArea();
                 }
             }
