@@ -22,6 +22,7 @@ namespace LabelDesigner.Tests
 			tb.setPoint(0, 0);
 			Barcode b = Barcode.createBarcode(tb);
 			Bitmap bmp = new Bitmap(300, 60);
+			double right;
 			using (Graphics g = Graphics.FromImage(bmp))
 			{
 				g.Clear(Color.White);
@@ -29,7 +30,11 @@ namespace LabelDesigner.Tests
 				Assert.False(b.drawBarcode(g));
 				Assert.DoesNotContain(true, Dark(bmp));
 				b.print(g);
+				right = b.getBarcodeRect(g).right * g.DpiX;
 			}
+			// the rectangle ends where the line does, to a pixel or the measure's padding
+			int inked = Enumerable.Range(0, bmp.Width).Last(x => Enumerable.Range(0, bmp.Height).Any(y => BarReader.Dark(bmp, x, y)));
+			Assert.InRange(right - inked - 1, -1, 10);
 			// the same line written where the barcode stands
 			using (Bitmap line = new Bitmap(300, 60))
 			{
@@ -47,6 +52,33 @@ namespace LabelDesigner.Tests
 		static bool[] Dark(Bitmap bmp)
 		{
 			return Enumerable.Range(0, bmp.Width * bmp.Height).Select(i => BarReader.Dark(bmp, i % bmp.Width, i / bmp.Width)).ToArray();
+		}
+
+		// Whether any pixel from x0, y0 to x1, y1, in inches, is dark.
+		internal static bool Inked(Bitmap bmp, double x0, double y0, double x1, double y1)
+		{
+			float dpi = bmp.HorizontalResolution;
+			return Enumerable.Range((int)(x0 * dpi), (int)((x1 - x0) * dpi)).Any(x => Enumerable.Range((int)(y0 * dpi), (int)((y1 - y0) * dpi)).Any(y => BarReader.Dark(bmp, x, y)));
+		}
+
+		[Fact]
+		public void Ean13DigitsLieUnderTheBars()
+		{
+			TBarcode tb = new TBarcode { type = BarcodeType.EAN_13, data = "590123412345", text = true };
+			tb.setPoint(0.45, 0.45);
+			using (Bitmap bmp = new Bitmap(192, 192))
+			{
+				bmp.SetResolution(96, 96);
+				using (Graphics g = Graphics.FromImage(bmp))
+				{
+					g.Clear(Color.White);
+					g.PageUnit = GraphicsUnit.Inch;
+					Barcode.createBarcode(tb).print(g);
+				}
+				// the left half's digits, below the short bars that end at 1.43 inch
+				Assert.True(Inked(bmp, 0.7, 1.45, 1.12, 1.6));
+				Assert.False(Inked(bmp, 0, 0, 0.45, 0.45));
+			}
 		}
 
 		[Theory]

@@ -106,6 +106,19 @@ namespace iBarcoder
 			g.Restore(gs);
 		}
 
+		/// <summary>
+		/// Prints s with its top-left corner at x, y. Moving the origin rather than passing the
+		/// point keeps it in place where Mono's libgdiplus places text in pixels whatever the page
+		/// unit.
+		/// </summary>
+		protected void drawAt(Graphics g, string s, double x, double y)
+		{
+			GraphicsState gs = g.Save();
+			g.TranslateTransform((float)x, (float)y);
+			g.DrawString(s, mfont, new SolidBrush(mcolor), 0, 0);
+			g.Restore(gs);
+		}
+
 		public static Barcode createBarcode(TBarcode inBarcode)
 		{
 			Barcode b;
@@ -210,12 +223,7 @@ namespace iBarcoder
 		{
 			if (!drawBarcode(g))
 			{
-				// Moving the origin rather than passing the point keeps the line in place where
-				// Mono's libgdiplus places text in pixels whatever the page unit.
-				GraphicsState gs = g.Save();
-				g.TranslateTransform((float)mBarcode.pt.x, (float)mBarcode.pt.y);
-				g.DrawString(getBarMark() + " Incorrect Data", mfont, new SolidBrush(mcolor), 0, 0);
-				g.Restore(gs);
+				drawAt(g, getBarMark() + " Incorrect Data", mBarcode.pt.x, mBarcode.pt.y);
 			}
 		}
 	}

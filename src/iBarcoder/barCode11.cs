@@ -219,7 +219,7 @@ namespace iBarcoder
             // Skips index 0 and the last index, the start and stop characters.
             for (int i = 1; i < data.Length - 1; i++)
             {
-                g.DrawString(new String(new char[] { data[i] }), mfont, new SolidBrush(mcolor), (float)(Pt.x + (koeff - g.MeasureString(new String(new char[] { data[i] }),mfont).Width ) / 2), (float)(Pt.y));
+                drawCentred(g, new String(new char[] { data[i] }), Pt.x, koeff, Pt.y);
 
                 Pt.x = Pt.x + koeff;
             }
@@ -317,7 +317,7 @@ namespace iBarcoder
                 g.PageScale = 1.0f;
                 string Str = "Code11 Incorrect Data";
 
-                bLength = g.MeasureString(Str, mfont).Width;
+                bLength = incorrectDataWidth(g);
                 g.Restore(Gst);
             }
 

@@ -333,7 +333,7 @@ namespace iBarcoder
             // Starts at 1 to skip the start code, and stops before the check and stop characters.
             for (int i = 1;i<data.Length-extra+1;i++)
             {
-                g.DrawString(data[i]+"", mfont, new SolidBrush( mcolor ), (float)((sw-g.MeasureString(data[i]+"",mfont).Width)/2 + copy.x), (float)copy.y);
+                drawCentred(g, data[i]+"", copy.x, sw, copy.y);
                 copy.x += sw;
             }
 
@@ -487,7 +487,7 @@ namespace iBarcoder
                 g.PageUnit = GraphicsUnit.Inch;
                 g.PageScale = 1f;
                 String data = "Code93 Incorrect Data";
-                width = (double) g.MeasureString(  data, mfont ).Width;
+                width = incorrectDataWidth(g);
                 g.Restore(gs);
             }
 

@@ -99,8 +99,7 @@ namespace iBarcoder
 				MacPoint pt = dpt;
 				char[] tc = {data[i - 1]};
 
-				pt.x += j * shift + (shift - g.MeasureString(new string(tc), mfont).Width)/2;
-                g.DrawString(new string(tc), mfont, new SolidBrush(mcolor), (float)pt.x, (float)pt.y);
+				drawCentred(g, new string(tc), pt.x + j * shift, shift, pt.y);
 			}
 
 			dpt.x += 47 * ((mBarcode.barW + mBarcode.spaceW) / 2);
@@ -109,8 +108,7 @@ namespace iBarcoder
 				MacPoint pt = dpt;
 				char[] tc = {data[i - 1]};
 
-                pt.x += j * shift + (shift - g.MeasureString(new string(tc), mfont).Width) / 2;
-                g.DrawString(new string(tc), mfont, new SolidBrush(mcolor), (float)pt.x, (float)pt.y);
+                drawCentred(g, new string(tc), pt.x + j * shift, shift, pt.y);
 			}
 			
 			if(mBarcode.sSymbol)
@@ -118,7 +116,7 @@ namespace iBarcoder
 				dpt.x = mBarcode.pt.x + 1 * (mBarcode.barW);
 				char[] tc = {data[0]};
 
-                g.DrawString(new string(tc), mfont, new SolidBrush(mcolor), (float)dpt.x, (float)dpt.y);
+                drawAt(g, new string(tc), dpt.x, dpt.y);
 			}
 
 			if(data.Length > 13) // вставляем добавку если она есть
@@ -137,8 +135,7 @@ namespace iBarcoder
 					MacPoint pt = dpt;
 					char[] tc = {data[i - 1]};
 
-					pt.x += j * shift + (shift - g.MeasureString(new string(tc), mfont).Width)/2 + (mBarcode.barW + mBarcode.spaceW);
-					g.DrawString(new string(tc), mfont, new SolidBrush(mcolor), (float)pt.x, (float)pt.y);
+					drawCentred(g, new string(tc), pt.x + j * shift + (mBarcode.barW + mBarcode.spaceW), shift, pt.y);
 				}
 			}
 		}

@@ -143,9 +143,7 @@ namespace iBarcoder
 				ncharray[0] = data[i - 1];
 
 				CharPt = Pt;
-				CharPt.x = CharPt.x + (j * koeff + (koeff - g.MeasureString(new String(ncharray), mfont).Width) / 2);
-
-				g.DrawString(new String(ncharray), mfont, new SolidBrush(mcolor), (float)CharPt.x, (float)CharPt.y);
+				drawCentred(g, new String(ncharray), CharPt.x + j * koeff, koeff, CharPt.y);
 
 				j++;
 			}
@@ -159,9 +157,7 @@ namespace iBarcoder
 				ncharray[0] = data[i - 1];
 
 				CharPt = Pt;
-				CharPt.x = CharPt.x + (j * koeff + (koeff - g.MeasureString(new String(ncharray), mfont).Width) / 2);
-
-				g.DrawString(new String(ncharray), mfont, new SolidBrush(mcolor), (float)CharPt.x, (float)CharPt.y);
+				drawCentred(g, new String(ncharray), CharPt.x + j * koeff, koeff, CharPt.y);
 
 				j++;
 			}
@@ -186,11 +182,7 @@ namespace iBarcoder
 					ncharray[0] = data[i - 1];
 
 					CharPt = Pt;
-					CharPt.x = CharPt.x + (j * koeff +
-					(koeff - g.MeasureString(new String(ncharray), mfont).Width)
-					/ 2 + (mBarcode.barW + mBarcode.spaceW));
-
-					g.DrawString(new String(ncharray), mfont, new SolidBrush(mcolor), (float)CharPt.x, (float)CharPt.y);
+					drawCentred(g, new String(ncharray), CharPt.x + j * koeff + (mBarcode.barW + mBarcode.spaceW), koeff, CharPt.y);
 					j++;
 				}
 			}
@@ -261,7 +253,7 @@ namespace iBarcoder
 				g.PageScale = 1.0f;
 				String str = "EAN-8 Incorrect Data";
 
-				bLength = g.MeasureString(str, mfont).Width;
+				bLength = incorrectDataWidth(g);
 				g.Restore(Gst);
 			}
 
