@@ -74,25 +74,81 @@ namespace LabelDesigner.Tests
 			props["Data"].SetValue(b.Properties, "A1");
 			props["Enabled"].SetValue(b.Properties, true);
 
-			using (Bitmap sheet = new Bitmap(5 * BarReader.Dpi, 4 * BarReader.Dpi))
+			assertLabelsCarry(b, BarReader.Dpi, 5, 4, k => "A" + k);
+			Assert.Equal("A1", b.barcode.data);
+		}
+
+		// The sheet printed on a white page w by h inches at dpi.
+		Bitmap printedSheet(int dpi, int w, int h)
+		{
+			Bitmap sheet = new Bitmap(w * dpi, h * dpi);
+			sheet.SetResolution(dpi, dpi);
+			using (Graphics g = Graphics.FromImage(sheet))
 			{
-				sheet.SetResolution(BarReader.Dpi, BarReader.Dpi);
-				using (Graphics g = Graphics.FromImage(sheet))
-				{
-					g.Clear(Color.White);
-					form.printSheet(g);
-				}
-				for (int k = 1; k <= 4; k++)
+				g.Clear(Color.White);
+				form.printSheet(g);
+			}
+			return sheet;
+		}
+
+		// Label k of the sheet, 1-based, row by row.
+		Bitmap labelOf(Bitmap sheet, int k)
+		{
+			labelData ld = form.DrawArea.label;
+			float dpi = sheet.HorizontalResolution;
+			double x = ld.margin.x + ((k - 1) % ld.across) * ld.pitch.x, y = ld.margin.y + ((k - 1) / ld.across) * ld.pitch.y;
+			Bitmap label = sheet.Clone(new Rectangle((int)(x * dpi), (int)(y * dpi), (int)(ld.width * dpi), (int)(ld.height * dpi)), sheet.PixelFormat);
+			label.SetResolution(dpi, dpi);
+			return label;
+		}
+
+		// Each label of the printed sheet carries the bars of b with data(k).
+		void assertLabelsCarry(DrawBarcode b, int dpi, int w, int h, System.Func<int, string> data)
+		{
+			using (Bitmap sheet = printedSheet(dpi, w, h))
+				for (int k = 1; k <= form.DrawArea.label.across * form.DrawArea.label.down; k++)
 				{
 					TBarcode expected = new TBarcode(b.barcode);
-					expected.data = "A" + k;
-					double x = ld.margin.x + ((k - 1) % 2) * ld.pitch.x, y = ld.margin.y + ((k - 1) / 2) * ld.pitch.y;
-					using (Bitmap label = sheet.Clone(new Rectangle((int)(x * BarReader.Dpi), (int)(y * BarReader.Dpi), (int)(ld.width * BarReader.Dpi), (int)(ld.height * BarReader.Dpi)), sheet.PixelFormat))
+					expected.data = data(k);
+					using (Bitmap label = labelOf(sheet, k))
 					using (Bitmap alone = BarReader.Render(expected))
 						Assert.Equal(BarReader.Modules(alone, 0.3), BarReader.Modules(label, 0.3));
 				}
+		}
+
+		[Fact]
+		public void PrintKeepsTheCounterTypedInTheGrid()
+		{
+			DrawBarcode b = (DrawBarcode)FormDriver.Draw(form, "Barcode", 0, 0, 0, 0);
+			// 300 dpi and 0.02 inch modules give BarReader's 6 pixels a module
+			b.barcode.barW = b.barcode.spaceW = 0.02;
+			PropertyDescriptorCollection props = TypeDescriptor.GetProperties(b.Properties);
+			props["Type"].SetValue(b.Properties, BarcodeType.code128);
+			props["Data"].SetValue(b.Properties, "X");
+			props["Enabled"].SetValue(b.Properties, true);
+			props = TypeDescriptor.GetProperties(b.Properties);
+			props["CounterPreamble"].SetValue(b.Properties, "AB");
+			props["CounterStartNumber"].SetValue(b.Properties, "0098");
+			props["CounterPostamble"].SetValue(b.Properties, "Z");
+			assertLabelsCarry(b, 300, 9, 12, k => "AB" + (97 + k).ToString("0000") + "Z");
+		}
+
+		[Fact]
+		public void PrintedTextStaysInItsRectangle()
+		{
+			DrawRectangle r = FormDriver.Draw(form, "Rectangle", 48, 24, 163, 72);
+			r.Text = "Hello 42";
+			r.PenWidth = 0;
+			RectangleF inches = r.GetPrintingRectangle(null);
+			using (Bitmap sheet = printedSheet(96, 9, 12))
+			using (Bitmap label = labelOf(sheet, 1))
+			{
+				// the first label's ink is there, and all of it lies in the rectangle
+				Assert.True(UpcEanTests.Inked(label, inches.X, inches.Y, inches.Right, inches.Bottom));
+				using (Graphics g = Graphics.FromImage(label))
+					g.FillRectangle(Brushes.White, inches.X * 96, inches.Y * 96, inches.Width * 96, inches.Height * 96);
+				Assert.False(UpcEanTests.Inked(label, 0, 0, form.DrawArea.label.width, form.DrawArea.label.height));
 			}
-			Assert.Equal("A1", b.barcode.data);
 		}
 	}
 }

@@ -302,7 +302,11 @@ namespace DrawTools
 			}
 			drawImage( g, r );
 
-			DrawFrameText( g, r );
+			// Mono's libgdiplus takes a layout rectangle in device units whatever the page unit, so
+			// the text is printed unwrapped from the rectangle's corner moved to the origin.
+			g.TranslateTransform( r.X, r.Y );
+			DrawFrameText( g, RectangleF.Empty );
+			g.TranslateTransform( -r.X, -r.Y );
 
 			// On paper, nothing is outlined when PenWidth is 0, unlike the grey guide drawn on
 			// screen.

@@ -70,15 +70,19 @@ namespace iBarcoder
 			public int increment = 1;
 			// How many labels in a row print the same number.
 			public int sameValue = 1;
+			// The data last split, so that setting it again keeps the parts the user typed since.
+			private string split;
 
 			/// <summary>
 			/// Splits data around its last run of digits: "AB0012CD" gives "AB", "0012" and "CD".
-			/// Data without a digit is all preamble.
+			/// Data without a digit is all preamble. The same data as last time changes nothing.
 			/// </summary>
 			public string data
 			{
 				set
 				{
+					if(value == split) return;
+					split = value;
 					int end = value.Length;
 					while(end > 0 && (value[end - 1] < '0' || value[end - 1] > '9')) end--;
 					if(end == 0) end = value.Length;
