@@ -84,6 +84,15 @@ namespace LabelDesigner.Tests
 			props["Type"].SetValue(b.Properties, BarcodeType.code39);
 			Assert.Equal(BarcodeType.code39, b.barcode.type);
 			Assert.NotNull(TypeDescriptor.GetProperties(b.Properties)["CharacterGap"]);
+			// the adjustment entered as shown leaves the bars as they are
+			props = TypeDescriptor.GetProperties(b.Properties);
+			double barW = b.barcode.barW;
+			props["BarWidthAdjust"].SetValue(b.Properties, props["BarWidthAdjust"].GetValue(b.Properties));
+			Assert.Equal(barW, b.barcode.barW, 6);
+			// a barcode that no canvas holds turns serialization on too
+			DrawBarcode lone = new DrawBarcode();
+			TypeDescriptor.GetProperties(lone.Properties)["Enabled"].SetValue(lone.Properties, true);
+			Assert.True(lone.sequence.enabled);
 
 			DrawRectangle r = draw("Rectangle", 10, 10, 20, 20);
 			props = TypeDescriptor.GetProperties(r.Properties);
@@ -93,6 +102,23 @@ namespace LabelDesigner.Tests
 			props["Rectangle"].SetValue(r.Properties, props["Rectangle"].Converter.ConvertFromInvariantString("1; 0.5; 2; 1"));
 			Assert.Equal(new Rectangle((int)DrawArea.mscreenRes.X, (int)(DrawArea.mscreenRes.Y / 2), (int)(2 * DrawArea.mscreenRes.X), (int)DrawArea.mscreenRes.Y), r.GetRect);
 			Assert.Equal(new RectangleF(1, 0.5f, 2, 1), (RectangleF)props["Rectangle"].GetValue(r.Properties));
+		}
+
+		[Fact]
+		public void ClonesKeepTheirLookAndShareNothing()
+		{
+			DrawRectangle e = draw("Ellipse", 10, 10, 40, 40);
+			e.fill = true;
+			e.Angle = 30;
+			DrawRectangle ec = (DrawRectangle)e.Clone();
+			Assert.Equal(new object[] { true, 30.0 }, new object[] { ec.fill, ec.Angle });
+
+			DrawBarcode b = (DrawBarcode)draw("Barcode", 20, 20, 20, 20);
+			DrawBarcode bc = (DrawBarcode)b.Clone();
+			PropertyDescriptorCollection props = TypeDescriptor.GetProperties(bc.Properties);
+			props["Data"].SetValue(bc.Properties, "99");
+			props["CounterIncrement"].SetValue(bc.Properties, 5);
+			Assert.Equal(new object[] { "12345678901", 1 }, new object[] { b.barcode.data, b.sequence.counter.increment });
 		}
 
 		[Fact]

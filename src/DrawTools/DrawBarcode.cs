@@ -489,7 +489,7 @@ namespace DrawTools
                 // export settings
                 case "ExportResolution":
                     {
-                        mExportResolution = (int) e.Value;
+                        resolution = (int) e.Value;
                         break;
                     }
                 case "ExportStartIndex":
@@ -537,9 +537,9 @@ namespace DrawTools
                     }
                 case "BarWidthAdjust":
                     {
-                        // The bar width is derived as the space width minus the entered
-                        // adjustment, converted the same way.
-                        mBarcode.barW = mBarcode.spaceW - Y2UnScale((double)e.Value / DrawArea.mscreenRes.Y);
+                        // The bar width is derived as the space width plus the entered
+                        // adjustment, converted the same way, as the getter shows barW - spaceW.
+                        mBarcode.barW = mBarcode.spaceW + Y2UnScale((double)e.Value / DrawArea.mscreenRes.Y);
                         break;
                     }
                 case "BarHeight":
@@ -603,7 +603,7 @@ namespace DrawTools
                         // Must run before mSequence.enabled is assigned, because
                         // updateExportProperties reads the old flag to decide whether to add or
                         // remove entries.
-                        if (updateExportProperties((bool)e.Value))
+                        if (updateExportProperties((bool)e.Value) && drawArea != null)
                             drawArea.PropertyGrid.Refresh();
                         mSequence.enabled = (bool)e.Value;
 
@@ -615,8 +615,13 @@ namespace DrawTools
                             // Goes through the startindex and endindex setters, so text-file mode
                             // caps the values at the entry count.
                             startindex = 1;
+                            // Without a canvas there is no sheet to count, so the end index
+                            // stays.
                             if (mSequence.mode == counterMode.counter)
-                                endindex = drawArea.label.across * drawArea.label.down;
+                            {
+                                if (drawArea != null)
+                                    endindex = drawArea.label.across * drawArea.label.down;
+                            }
                             else
                                 endindex = mSequence.textFile.count;
                         }
@@ -690,8 +695,10 @@ namespace DrawTools
             o.TextColor = TextColor;
             o.TextFont = TextFont;
             o.PenWidth = PenWidth;
-            o.barcode = barcode;
-            o.sequence = sequence;
+            o.fill = fill;
+            o.Angle = Angle;
+            o.barcode = new TBarcode(barcode);
+            o.sequence = sequence.copy();
             o.resolution = resolution;
             o.startindex = startindex;
             o.endindex = endindex;
@@ -911,15 +918,15 @@ namespace DrawTools
         [Description("ISBN/ISSN uppern string  format")]
         [Category("Barcode Settings")]
         [DisplayName("Format")]
-        public eprefix Format
+        public eformat Format
         {
             get
             {
-                return mBarcode.attachment;
+                return mBarcode.isbnFormat;
             }
             set
             {
-                mBarcode.attachment = value;
+                mBarcode.isbnFormat = value;
             }
         }
         [Category("Serialization")]

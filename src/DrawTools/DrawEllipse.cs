@@ -51,6 +51,8 @@ namespace DrawTools
 			e.Color = Color;
 			e.bgColor = bgColor;
 			e.PenWidth = PenWidth;
+			e.fill = fill;
+			e.Angle = Angle;
 			e.image = image;
 			e.imScale = imScale;
 			return e;
@@ -166,10 +168,12 @@ namespace DrawTools
 		/// </summary>
 		protected override Region getClip( Graphics g, RectangleF inRect )
 		{
-			GraphicsPath p = new GraphicsPath();
-			p.AddEllipse( inRect );
+			using ( GraphicsPath p = new GraphicsPath() )
+			{
+				p.AddEllipse( inRect );
 			
-			return new Region( p );
+				return new Region( p );
+			}
 		}
 	}
 }

@@ -101,6 +101,9 @@ namespace DrawTools
 			r.mImage = mImage;
 			r.mImageScale = mImageScale;
 			r.PenWidth = PenWidth;
+			r.fill = fill;
+			r.Angle = Angle;
+			r.TextFormat = (StringFormat)TextFormat.Clone();
 			
 			return r;
 		}
@@ -329,7 +332,8 @@ namespace DrawTools
 
 				// The clip comes from getClip so subclasses can cut the image to their own
 				// outline. It is set inside the saved state and undone by the Restore.
-				g.Clip = getClip( g, inRectangle );
+				using ( Region clip = getClip( g, inRectangle ) )
+					g.Clip = clip;
 
 				switch( mImageScale )
 				{
@@ -378,7 +382,8 @@ namespace DrawTools
 
 				GraphicsState gs = g.Save();
 
-				g.DrawString(Text, TextFont, new SolidBrush(TextColor), r, TextFormat );
+				using ( SolidBrush b = new SolidBrush(TextColor) )
+					g.DrawString(Text, TextFont, b, r, TextFormat );
 
 				g.Restore( gs );
 			}
@@ -665,7 +670,7 @@ namespace DrawTools
 			r.Y = GetRect.Y / DrawArea.mscreenRes.Y;
 
 			r.Width = GetRect.Width / DrawArea.mscreenRes.X;
-			r.Height = GetRect.Height / DrawArea.mscreenRes.X;
+			r.Height = GetRect.Height / DrawArea.mscreenRes.Y;
 			
 			return r;
 		}

@@ -23,6 +23,17 @@ namespace iBarcoder
 		}
 
 		/// <summary>
+		/// A copy that shares no part with this sequence, so a cloned barcode counts on its own.
+		/// </summary>
+		public Sequence copy()
+		{
+			Sequence s = (Sequence)MemberwiseClone();
+			s.counter = counter.copy();
+			s.textFile = textFile.copy();
+			return s;
+		}
+
+		/// <summary>
 		/// The data for the 1-based label index, or null past the end of the text file.
 		/// </summary>
 		public string getNextCode(int index)
@@ -73,6 +84,11 @@ namespace iBarcoder
 			// The data last split, so that setting it again keeps the parts the user typed since.
 			private string split;
 
+			public Counter copy()
+			{
+				return (Counter)MemberwiseClone();
+			}
+
 			/// <summary>
 			/// Splits data around its last run of digits: "AB0012CD" gives "AB", "0012" and "CD".
 			/// Data without a digit is all preamble. The same data as last time changes nothing.
@@ -104,6 +120,11 @@ namespace iBarcoder
 			public int start;
 			// Line count as countData last read it.
 			public int count;
+
+			public TextFile copy()
+			{
+				return (TextFile)MemberwiseClone();
+			}
 		}
 	}
 }
