@@ -46,6 +46,8 @@ namespace LabelDesigner.Tests
 		[InlineData(BarcodeType.code128, "Code 128", true, "2112141313211341111412211122142122221232212232113112221114222331112")]
 		// start B, 33, 34, stop: no check
 		[InlineData(BarcodeType.code128, "AB", false, "2112141113231311232331112")]
+		// start, 12345678901, C 4 (weights 1 to 10), K - (weights 1 to 9), stop
+		[InlineData(BarcodeType.code11, "12345678901", true, "11221121112112112122111111212121211112211111122121121121111111112121112111212111211111221")]
 		public void BarsFollowTheStandardPattern(BarcodeType type, string data, bool check, string modules)
 		{
 			Assert.Equal(Runs(modules), Read(Make(type, data, check)));
@@ -77,6 +79,27 @@ namespace LabelDesigner.Tests
 			// *AB*: nine elements a character, the gap tenth
 			Assert.Equal(new[] { -1, -1, -1 }, new[] { narrow[9], narrow[19], narrow[29] });
 			Assert.Equal(narrow.Select((k, i) => i % 10 == 9 ? -3 : k), wide);
+		}
+
+		[Fact]
+		public void Code93CharactersKeepTheirWidthWithWiderBars()
+		{
+			// bars 0.02 and spaces 0.01 inch: each character spans 9 modules of 0.015 inch
+			TBarcode tb = new TBarcode { type = BarcodeType.code93, data = "AB", CheckSymb = false, text = false, barW = 0.02, spaceW = 0.01 };
+			tb.setPoint(0, 0);
+			using (Bitmap bmp = new Bitmap(400, 300))
+			{
+				bmp.SetResolution(BarReader.Dpi, BarReader.Dpi);
+				using (Graphics g = Graphics.FromImage(bmp))
+				{
+					g.Clear(Color.White);
+					g.PageUnit = GraphicsUnit.Inch;
+					Barcode.createBarcode(tb).print(g);
+				}
+				int[] inked = Enumerable.Range(0, bmp.Width).Where(x => BarReader.Dark(bmp, x, 150)).ToArray();
+				// start, A, B, stop, then the termination bar
+				Assert.Equal((4 * 9 * 0.015 + 0.02) * BarReader.Dpi, inked.Last() - inked.First() + 1, 0);
+			}
 		}
 
 		[Fact]

@@ -78,10 +78,9 @@ namespace iBarcoder
 
             if (mBarcode.CheckSymb)
             {
-                // The first check character uses modulus 11 over the data. A second, modulus 9
-                // over data plus the first check, is added only when that string exceeds 10
-                // characters.
-                Result = Result + getCheckChar(Result, CODE_11_CHECK_MODULUS);
+                // The first check character weighs the data 1 to 10. A second, weighing data plus
+                // the first check 1 to 9, is added only when that string exceeds 10 characters.
+                Result = Result + getCheckChar(Result, 10);
                 if (Result.Length > 10)
                 {
                     Result = Result + getCheckChar(Result, 9);
@@ -95,15 +94,16 @@ namespace iBarcoder
             return Result;
         }
 
-        private int calcCheckSum(string indata, int inModulus)
+        private int calcCheckSum(string indata, int inMaxWeight)
         {
             int Sum = 0;
             int Digit;
 
             int Weight = 1;
 
-            // Weights run 1,2,3,... from the rightmost character and never wrap. Example: "123"
-            // gives 3*1 + 2*2 + 1*3 = 10, and 10 mod 11 is 10, drawn as '-'.
+            // Weights run 1,2,3,... from the rightmost character and wrap back to 1 after
+            // inMaxWeight. Example: "123" gives 3*1 + 2*2 + 1*3 = 10, and 10 mod 11 is 10, drawn
+            // as '-'.
             for (int i = indata.Length - 1; i >= 0; i--)
             {
                 if (indata[i] == '-')
@@ -115,21 +115,21 @@ namespace iBarcoder
                     Digit = indata[i] - 48;
                 }
                 Sum = Sum + Digit * Weight;
-                Weight++;
+                Weight = Weight % inMaxWeight + 1;
             }
-            Sum = Sum % inModulus;
+            Sum = Sum % CODE_11_CHECK_MODULUS;
 
             return Sum;
         }
 
-        private char getCheckChar(string indata, int inModulus)
+        private char getCheckChar(string indata, int inMaxWeight)
         {
             int CheckSum = 0;
             char CheckChar = ' ';
 
-            CheckSum = calcCheckSum(indata, inModulus);
+            CheckSum = calcCheckSum(indata, inMaxWeight);
 
-            // Only modulus 11 can yield 10, which is written as '-'.
+            // A sum of 10 is written as '-'.
             if (CheckSum == 10)
                 CheckChar = '-';
             else
@@ -183,7 +183,8 @@ namespace iBarcoder
 
                 if (barsWidth[Code, i] > 0)
                 {
-                    g.FillRectangle(new SolidBrush(mcolor), (float)(spt.x), (float)(spt.y), (float)Wide, (float)Height);
+                    using (SolidBrush brush = new SolidBrush(mcolor))
+                        g.FillRectangle(brush, (float)(spt.x), (float)(spt.y), (float)Wide, (float)Height);
                 }
                 else
                 {

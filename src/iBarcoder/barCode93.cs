@@ -283,6 +283,9 @@ namespace iBarcoder
             for (int i=0 ;i<CODE_93_BARS_SPACES_NUMBER; i++)
             {
                 k = Abs(barsWidth[position, i] /2);
+                // The trailing 0 entry of a row is no element and takes no width.
+                if(k==0)
+                    continue;
             
                 if(k==1)
                 {
@@ -294,7 +297,8 @@ namespace iBarcoder
                 }
                 if (barsWidth[position, i] > 0)
                 {
-                    g.FillRectangle( new SolidBrush( mcolor ), (float)spt.x, (float)spt.y, (float)width,(float)h );
+                    using (SolidBrush brush = new SolidBrush( mcolor ))
+                        g.FillRectangle( brush, (float)spt.x, (float)spt.y, (float)width,(float)h );
                 }
                 else 
                 {
@@ -453,6 +457,8 @@ namespace iBarcoder
                 for (int j=0; j<CODE_93_BARS_SPACES_NUMBER;j++)
                 {
                     k = Abs(barsWidth[position, j]/2);
+                    if(k==0)
+                        continue;
                     if(k==1)
                     {
                         dim += (barsWidth[position, j] > 0) ? mBarcode.barW : mBarcode.spaceW; 

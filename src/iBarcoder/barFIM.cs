@@ -48,6 +48,7 @@ namespace iBarcoder {
 				g.FillRectangle(solbrush, (float)(mBarcode.pt.x  + (dist[Str, i] / 300.0)), (float)(mBarcode.pt.y), (float)(FimBarW), (float)(FimHeight));
 			}
 
+			solbrush.Dispose();
 			g.Restore(Gst);
 
 			return true;

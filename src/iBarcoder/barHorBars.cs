@@ -29,6 +29,7 @@ namespace iBarcoder
                 g.FillRectangle(brush, (float)pt.x, (float)pt.y, 1.0f, (float)HorBarW);
                 pt.y += HorBarW + spW; // передвигаем на величину просвета
             }
+            brush.Dispose();
             
 			g.Restore(sourceState); //восстановливаем состояние g
 			return true;

@@ -263,6 +263,7 @@ namespace iBarcoder
             // Millimetre constants are converted to inches here; the bar's top is offset by its
             // vertical origin.
             g.FillRectangle(solbrush, (float)( inPt.x ), (float)(inPt.y + (inBar.vorigin * kInchIninMillimeter)), (float)((kbarWidth * kInchIninMillimeter)), (float)(inBar.height * kInchIninMillimeter));
+            solbrush.Dispose();
 
             // Every bar advances the same 1.15 mm pitch. With a 0.6 mm bar this leaves a 0.55 mm
             // gap.
