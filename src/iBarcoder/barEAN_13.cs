@@ -80,6 +80,7 @@ namespace iBarcoder
 					string sup = wdata.Substring(13);
 					drawSupplement(g, pt, sup);
 				}
+				br.Dispose();
 			}
 
 			return suppl; // возвращает false, если некоторые из цифр не входят в десятичную систему

@@ -117,6 +117,7 @@ namespace iBarcoder
 					string Supp = tStr.Substring(8);
 					drawSupplement(g, Pt, Supp);
 				}
+				sbrush.Dispose();
 			}
 
 			return OK;
