@@ -66,11 +66,15 @@ namespace LabelDesigner.Tests
 		public void BarcodeToolPlacesABarcodeSizedByItsBars()
 		{
 			DrawBarcode b = (DrawBarcode)draw("Barcode", 20, 20, 300, 300);
+			// the text's font counts as well
+			b.TextFont = new Font("Arial", 16);
 			using (Bitmap bmp = new Bitmap(area.Width, area.Height))
 			using (Graphics g = Graphics.FromImage(bmp))
 			{
 				area.GraphicsList.Draw(g);
-				MacRect rPos = Barcode.createBarcode(b.barcode).getBarcodeRect(g);
+				Barcode drawn = Barcode.createBarcode(b.barcode);
+				drawn.setFont(b.TextFont);
+				MacRect rPos = drawn.getBarcodeRect(g);
 				Assert.Equal(new Rectangle(20, 20, (int)(rPos.width * g.DpiX), (int)(rPos.height * g.DpiY)), b.GetRect);
 			}
 		}
@@ -93,6 +97,9 @@ namespace LabelDesigner.Tests
 			DrawBarcode lone = new DrawBarcode();
 			TypeDescriptor.GetProperties(lone.Properties)["Enabled"].SetValue(lone.Properties, true);
 			Assert.True(lone.sequence.enabled);
+			// an export index of 0 is refused as the property refuses it
+			TypeDescriptor.GetProperties(lone.Properties)["ExportStartIndex"].SetValue(lone.Properties, 0);
+			Assert.Equal(1, lone.startindex);
 
 			DrawRectangle r = draw("Rectangle", 10, 10, 20, 20);
 			props = TypeDescriptor.GetProperties(r.Properties);
@@ -114,7 +121,9 @@ namespace LabelDesigner.Tests
 			Assert.Equal(new object[] { true, 30.0 }, new object[] { ec.fill, ec.Angle });
 
 			DrawBarcode b = (DrawBarcode)draw("Barcode", 20, 20, 20, 20);
+			b.image = new Bitmap(2, 2);
 			DrawBarcode bc = (DrawBarcode)b.Clone();
+			Assert.Same(b.image, bc.image);
 			PropertyDescriptorCollection props = TypeDescriptor.GetProperties(bc.Properties);
 			props["Data"].SetValue(bc.Properties, "99");
 			props["CounterIncrement"].SetValue(bc.Properties, 5);

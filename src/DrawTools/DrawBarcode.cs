@@ -360,14 +360,14 @@ namespace DrawTools
                         // The stored width is multiplied by the screen resolution to get pixels,
                         // converted to ruler units, and rounded to 3 decimals so the grid does not
                         // show float noise.
-                        e.Value = Math.Round ( X2Scale(mBarcode.spaceW * DrawArea.mscreenRes.Y) , 3);
+                        e.Value = Math.Round ( Y2Scale(mBarcode.spaceW * DrawArea.mscreenRes.Y) , 3);
                         break;
                     }
                 case "BarWidthAdjust":
                     {
                         // Same conversion as BarWidth, applied to the difference between bar width
                         // and space width.
-                        e.Value = Math.Round(X2Scale((mBarcode.barW - mBarcode.spaceW) * DrawArea.mscreenRes.Y), 3);
+                        e.Value = Math.Round(Y2Scale((mBarcode.barW - mBarcode.spaceW) * DrawArea.mscreenRes.Y), 3);
                         break;
                     }
                 case "BarHeight":
@@ -494,12 +494,12 @@ namespace DrawTools
                     }
                 case "ExportStartIndex":
                     {
-                        mExportStartIndex = (int)e.Value;
+                        startindex = (int)e.Value;
                         break;
                     }
                 case "ExportEndIndex":
                     {
-                        mExportEndIndex = (int)e.Value;
+                        endindex = (int)e.Value;
                         break;
                     }
                 //Barcode properties
@@ -695,6 +695,8 @@ namespace DrawTools
             o.TextColor = TextColor;
             o.TextFont = TextFont;
             o.PenWidth = PenWidth;
+            o.image = image;
+            o.imScale = imScale;
             o.fill = fill;
             o.Angle = Angle;
             o.barcode = new TBarcode(barcode);
@@ -1151,6 +1153,8 @@ namespace DrawTools
             // A fresh renderer is created from the current settings on every draw, so edits show
             // up at once.
             Barcode PDFBarcodeClone = Barcode.createBarcode(mBarcode);
+            PDFBarcodeClone.setColor(TextColor);
+            PDFBarcodeClone.setFont(TextFont);
             MacRect rPos = PDFBarcodeClone.getBarcodeRect(g);
             //scale            
             Rectangle r = GetRect;
@@ -1168,8 +1172,6 @@ namespace DrawTools
             mBarcode.setPoint(
                 (double) r.X / g.DpiX,
                 (double) r.Y / g.DpiY);
-            PDFBarcodeClone.setColor(TextColor);
-            PDFBarcodeClone.setFont(TextFont);
 
                 PDFBarcodeClone.draw(g, Angle);
             // Restores the smoothing and transform state saved at the start, so later objects draw

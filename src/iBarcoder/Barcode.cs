@@ -18,8 +18,10 @@ namespace iBarcoder
 		// point between calls.
 		protected TBarcode mBarcode;
 		protected Color mcolor = Color.Black;
-		// getBarcodeRect may be asked before setFont, so a font is there from the start.
-		protected Font mfont = new Font("Arial", 8);
+		// getBarcodeRect may be asked before setFont, so a font is there from the start. It is
+		// one font for all, as a renderer is made on every draw.
+		static readonly Font gDefaultFont = new Font("Arial", 8);
+		protected Font mfont = gDefaultFont;
 
 		public abstract bool drawBarcode(Graphics g);
 		public abstract MacRect getBarcodeRect(Graphics g);
@@ -53,7 +55,8 @@ namespace iBarcoder
 			{
 				double width = elementWidth(inWidths[i], i % 2 == 0);
 				if (i % 2 == 0)
-					g.FillRectangle(new SolidBrush(mcolor), (float)spt.x, (float)spt.y, (float)width, (float)inHeight);
+					using (SolidBrush brush = new SolidBrush(mcolor))
+						g.FillRectangle(brush, (float)spt.x, (float)spt.y, (float)width, (float)inHeight);
 				spt.x += width;
 			}
 			return spt;
@@ -102,7 +105,9 @@ namespace iBarcoder
 			StringFormat format = new StringFormat();
 			format.Alignment = StringAlignment.Center;
 			g.TranslateTransform((float)(x + cell / 2), (float)y);
-			g.DrawString(s, mfont, new SolidBrush(mcolor), 0, 0, format);
+			using (SolidBrush brush = new SolidBrush(mcolor))
+				g.DrawString(s, mfont, brush, 0, 0, format);
+			format.Dispose();
 			g.Restore(gs);
 		}
 
@@ -115,7 +120,8 @@ namespace iBarcoder
 		{
 			GraphicsState gs = g.Save();
 			g.TranslateTransform((float)x, (float)y);
-			g.DrawString(s, mfont, new SolidBrush(mcolor), 0, 0);
+			using (SolidBrush brush = new SolidBrush(mcolor))
+				g.DrawString(s, mfont, brush, 0, 0);
 			g.Restore(gs);
 		}
 

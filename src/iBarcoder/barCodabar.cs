@@ -126,7 +126,8 @@ namespace iBarcoder
                 double Wide = elementWidth(barsWidth[Code, i], i % 2 == 0);
                 if (i % 2 == 0)
                 {
-                    g.FillRectangle(new SolidBrush(mcolor), (float)spt.x, (float)spt.y, (float)Wide, (float)Height);
+                    using (SolidBrush brush = new SolidBrush(mcolor))
+                        g.FillRectangle(brush, (float)spt.x, (float)spt.y, (float)Wide, (float)Height);
                 }
                 spt.x = spt.x + Wide;
             }

@@ -25,6 +25,7 @@ namespace iBarcoder
             base.drawBearers(g, inWidth, inHeight);
             g.FillRectangle(Brush, (float)mBarcode.pt.x, (float)mBarcode.pt.y, (float)Thick, (float)inHeight);
             g.FillRectangle(Brush, (float)(mBarcode.pt.x + inWidth - Thick), (float)mBarcode.pt.y, (float)Thick, (float)inHeight);
+            Brush.Dispose();
         }
 
         protected override bool veryfyData()

@@ -108,6 +108,7 @@ namespace iBarcoder
 
             g.FillRectangle(Brush, (float)mBarcode.pt.x, (float)mBarcode.pt.y, (float)inWidth, (float)Thick);
             g.FillRectangle(Brush, (float)mBarcode.pt.x, (float)(mBarcode.pt.y + inHeight - Thick), (float)inWidth, (float)Thick);
+            Brush.Dispose();
         }
 
         /// <summary>

@@ -73,7 +73,8 @@ namespace iBarcoder
 		{
 			double h = tall ? ktallHeight : kshortHeight;
 
-			g.FillRectangle(new SolidBrush(mcolor), (float)pt.x, (float)(pt.y + ktallHeight - h), (float)kbarWidth, (float)h);
+			using (SolidBrush brush = new SolidBrush(mcolor))
+				g.FillRectangle(brush, (float)pt.x, (float)(pt.y + ktallHeight - h), (float)kbarWidth, (float)h);
 			pt.x += kbarDistance;
 			return pt;
 		}

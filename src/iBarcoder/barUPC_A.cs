@@ -182,7 +182,8 @@ namespace iBarcoder
 			{
 				double bottom = mBarcode.pt.y + mBarcode.barH;
 				if(text && !fullLength) bottom -= mBottom;
-				g.FillRectangle(new SolidBrush(mcolor), (float)pt.x, (float)pt.y, (float)width, (float)(bottom - pt.y));
+				using (SolidBrush brush = new SolidBrush(mcolor))
+					g.FillRectangle(brush, (float)pt.x, (float)pt.y, (float)width, (float)(bottom - pt.y));
 			}
 			pt.x += width;
 			return pt;
