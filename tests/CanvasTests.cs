@@ -100,6 +100,12 @@ namespace LabelDesigner.Tests
 			// an export index of 0 is refused as the property refuses it
 			TypeDescriptor.GetProperties(lone.Properties)["ExportStartIndex"].SetValue(lone.Properties, 0);
 			Assert.Equal(1, lone.startindex);
+			// so is the cap of a text file not chosen yet
+			DrawBarcode fromFile = new DrawBarcode();
+			props = TypeDescriptor.GetProperties(fromFile.Properties);
+			props["Mode"].SetValue(fromFile.Properties, counterMode.textfileData);
+			props["Enabled"].SetValue(fromFile.Properties, true);
+			Assert.Equal(1, fromFile.startindex);
 
 			DrawRectangle r = draw("Rectangle", 10, 10, 20, 20);
 			props = TypeDescriptor.GetProperties(r.Properties);

@@ -70,15 +70,16 @@ namespace DrawTools
             {
                 // Zero and negative values are ignored and the previous index is kept. In
                 // text-file mode the index is capped at the file's entry count. For example, with
-                // 50 entries a value of 80 is stored as 50. The cap applies only at the moment of
-                // setting; changing the mode later does not re-clamp.
+                // 50 entries a value of 80 is stored as 50; with no entries yet it is ignored. The
+                // cap applies only at the moment of setting; changing the mode later does not
+                // re-clamp.
                 if ( value > 0 )
                 {
                     if (mSequence.mode == counterMode.textfileData )
                     {
                         if (value <= mSequence.textFile.count )
                             mExportStartIndex = value;
-                        else
+                        else if (mSequence.textFile.count > 0)
                             mExportStartIndex = mSequence.textFile.count;
                     }
                     else
@@ -99,7 +100,7 @@ namespace DrawTools
                     {
                         if (value <= mSequence.textFile.count )
                             mExportEndIndex = value;
-                        else
+                        else if (mSequence.textFile.count > 0)
                             mExportEndIndex = mSequence.textFile.count;
                     }
                     else
