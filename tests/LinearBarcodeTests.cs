@@ -103,6 +103,25 @@ namespace LabelDesigner.Tests
 		}
 
 		[Fact]
+		public void Code11TextFitsUnderItsBars()
+		{
+			// 12 and its check 4, with the end symbol switch left off from a UPC type
+			TBarcode tb = Make(BarcodeType.code11, "12", true);
+			tb.text = true;
+			tb.eSymbol = false;
+			using (Bitmap bmp = BarReader.Render(tb))
+			{
+				// the text row starts where the first bar ends
+				int x0 = 0, y = (int)(0.3 * BarReader.Dpi);
+				while (!BarReader.Dark(bmp, x0, y)) x0++;
+				while (BarReader.Dark(bmp, x0, y)) y++;
+				bool[] inked = Enumerable.Range(0, bmp.Width).Select(x => Enumerable.Range(y, bmp.Height - y).Any(r => BarReader.Dark(bmp, x, r))).ToArray();
+				int glyphs = inked.Where((d, x) => d && (x == 0 || !inked[x - 1])).Count();
+				Assert.Equal(3, glyphs);
+			}
+		}
+
+		[Fact]
 		public void BearersAreDrawn()
 		{
 			// Interleaved: a bar of twice barW along the top, over the ends of the 45-module bars

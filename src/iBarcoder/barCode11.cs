@@ -208,7 +208,9 @@ namespace iBarcoder
 
         public void drawText(Graphics g, String data)
         {
-            int ncode = mBarcode.eSymbol ? data.Length - 2 : data.Length - 4;
+            // One text cell for each character drawn between start and stop, whatever the end
+            // symbol setting.
+            int ncode = data.Length - 2;
             MacPoint Pt = mBarcode.pt;
 
             double posn = calcBarcodeWidth(data);
